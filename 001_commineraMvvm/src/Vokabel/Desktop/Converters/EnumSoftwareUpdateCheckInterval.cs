@@ -1,0 +1,26 @@
+using System;
+using System.Text;
+using System.Windows;
+using System.Windows.Data;
+using com.minera.Mvvm.Vokabel.Library.Resources;
+using com.minera.Mvvm.Vokabel.Library.Utilities;
+
+namespace com.minera.Mvvm.Vokabel.Desktop.Converters
+{
+    /// <summary>
+    /// Two-way converter between an update-check interval and its display text. Both directions use
+    /// the SoftwareUpdateCheckIntervallTexts table in EnumTextHelper.
+    /// </summary>
+    public class EnumSoftwareUpdateCheckInterval : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            return EnumTextHelper.GetString(EnumTextHelper.SoftwareUpdateCheckIntervallTexts, value);
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            return EnumTextHelper.GetObject(EnumTextHelper.SoftwareUpdateCheckIntervallTexts, value);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace com.minera.Mvvm.Vokabel.Library.Models.VokabelCore
+{
+    public enum QuizOrder
+    {
+        /// <summary>
+        /// StraightOrder is the first member, so it is the default value.
+        /// </summary>
+        StraightOrder,
+        BackwardOrder,
+        RandomOrder
+    }  
+}
