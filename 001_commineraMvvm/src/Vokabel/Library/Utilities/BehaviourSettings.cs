@@ -1,6 +1,5 @@
 using com.minera.Mvvm.Common;
 using System.Windows;
-using System.Windows.Controls;
 
 namespace com.minera.Mvvm.Vokabel.Library.Utilities
 {

@@ -1,4 +1,3 @@
-using com.minera.Mvvm.Services.Speech;
 using com.minera.Mvvm.Utilities;
 using com.minera.Mvvm.Vokabel.Library.Models.VokabelCore;
 using com.minera.Mvvm.Vokabel.Library.Services.Speech;

@@ -1,6 +1,6 @@
 namespace com.minera.Mvvm.Vokabel.Library.Models.Settings
 {
-    using Services.Settings;
+    using Mvvm.Services.Settings;
     using Mvvm.Utilities;
     using Mvvm.Vokabel.Library.Models.VokabelCore;
     using GalaSoft.MvvmLight;

@@ -38,6 +38,15 @@ namespace com.minera.Mvvm.Vokabel.Library.Models.Settings
         public const int LaunchCountBeforeAskForReview = 50;
 
         /// <summary>
+        /// True when a review may be asked for: AskForReview is set, or the application has been
+        /// launched at least LaunchCountBeforeAskForReview times.
+        /// </summary>
+        public static bool ShouldSuggestReview()
+        {
+            return AskForReview || LaunchCount >= LaunchCountBeforeAskForReview;
+        }
+
+        /// <summary>
         /// This value is set to true, if the user should be ask to review, and then the user has answered that he may want to review the application.
         /// </summary>
         public static bool MayWantToReview

@@ -147,7 +147,7 @@ namespace com.minera.Mvvm.Vokabel.Library.Models.VokabelCore
             }
 
             // We always want some flagged words, if there are any.
-            if (flagsettings != IncludeFlagMode.NoFlags)
+            if (flagsettings != IncludeFlagMode.IncludeFlags)
             {
                 if((book.GetWordCount() == book.GetFlagCount(LanguageQuery)))
                     flagsettings = IncludeFlagMode.IncludeFlags;
@@ -225,7 +225,7 @@ namespace com.minera.Mvvm.Vokabel.Library.Models.VokabelCore
                 else
                 {
                     // Only use some of flagged words according to rate
-                    if (flagsettings == IncludeFlagMode.NoFlags || (flagsettings == IncludeFlagMode.RandomFlags && rand.Next(101) < includeFlagPercent))
+                    if (flagsettings == IncludeFlagMode.IncludeFlags || (flagsettings == IncludeFlagMode.RandomFlags && rand.Next(101) < includeFlagPercent))
                     {
                         includeFlaggedWords.Add(new WordStatus(index));
                     }
@@ -413,7 +413,7 @@ namespace com.minera.Mvvm.Vokabel.Library.Models.VokabelCore
             a = WordUnit.removeComments(a);
             b = WordUnit.removeComments(b);
 
-            if (charCheckMode != CharacterCheckingMode.AllCharacters)
+            if (charCheckMode != CharacterCheckingMode.All)
             {
                 StringBuilder sb1 = new StringBuilder();
                 StringBuilder sb2 = new StringBuilder();
@@ -476,7 +476,7 @@ namespace com.minera.Mvvm.Vokabel.Library.Models.VokabelCore
         {
             _CurrentQuestion = getCurrentWord().Words[LanguageQuery];
 
-            if (_CurrentQuestion.Words.Length > 1 && MultipleQuestionShowOrderMode != MultipleQuestionShowOrder.ShowAll)
+            if (_CurrentQuestion.Words.Length > 1 && MultipleQuestionShowOrderMode != MultipleQuestionShowOrder.Normal)
             {
                 // Seeding from the stored seed and quiz position gives the same shuffle each time
                 // this word is shown at this position.

@@ -4,7 +4,6 @@ using System;
 using System.Net.Http;
 using System.Runtime.Serialization;
 using System.Threading.Tasks;
-using com.minera.Mvvm.Utilities.TaskWait;
 
 namespace com.minera.Mvvm.Vokabel.Library.Utilities.Http
 {

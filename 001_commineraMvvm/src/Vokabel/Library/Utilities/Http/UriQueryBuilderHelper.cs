@@ -1,6 +1,4 @@
 using com.minera.Mvvm.Common;
-using com.minera.Mvvm.Services.Crashlytics;
-using com.minera.Mvvm.Services.Storage;
 using com.minera.Mvvm.Services.Version;
 using com.minera.Mvvm.Utilities;
 using com.minera.Mvvm.Utilities.Uri;

@@ -2,7 +2,6 @@ using com.minera.Mvvm.Common;
 using com.minera.Mvvm.Interfaces;
 using com.minera.Mvvm.Services.Dialog;
 using com.minera.Mvvm.Services.File;
-using com.minera.Mvvm.Services.Navigation;
 using com.minera.Mvvm.Services.Process;
 using com.minera.Mvvm.Services.Settings;
 using com.minera.Mvvm.Services.View;
@@ -23,6 +22,8 @@ using System.Diagnostics;
 
 namespace com.minera.Mvvm.Vokabel.Library.ViewModels.FileAction
 {
+    using TipsManager = ViewModels.TipsManager.TipsManager;
+
     /// <summary>
     /// Start page view model. The menu groups are rebuilt after deserialization, and the
     /// recent-files group is filled each time the page is navigated to.

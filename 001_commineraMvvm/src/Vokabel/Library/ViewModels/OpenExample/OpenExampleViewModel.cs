@@ -16,7 +16,6 @@ using com.minera.Mvvm.Utilities.Collection;
 using com.minera.Mvvm.Services.Dispatcher;
 using com.minera.Mvvm.Utilities;
 using com.minera.Mvvm.Common;
-using com.minera.Mvvm.Vokabel.Library.Utilities.Http.LocalTemp;
 using com.minera.Mvvm.Services.View;
 using com.minera.Mvvm.Utilities.Uri;
 using com.minera.Mvvm.Vokabel.Library.Utilities.Localization;
@@ -211,7 +210,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.OpenExample
         {
             // Cleanup happens only when the window closes: pending requests are cancelled, this
             // object's shared entry is removed, and the search timer is released.
-            if (navigationReason == NavigationFromReason.WindowClosing)
+            if (navigationReason == NavigationFromReason.CurrentViewClosed)
             {
                 if (_CancelObject != null)
                 {
@@ -681,7 +680,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.OpenExample
 
         private  void ExecuteCommandCancel()
         {
-            OnViewModelClose.ExecuteAction();
+            ActionHelper.ExecuteAction(OnViewModelClose);
         }
         #endregion
 
@@ -723,7 +722,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.OpenExample
         private void ExecuteCommandOpen()
         {
             // This view is closed before the book is handed on.
-            OnViewModelClose.ExecuteAction();
+            ActionHelper.ExecuteAction(OnViewModelClose);
 
             // A non-null TargetId names an existing document in SharedObjects, which receives the
             // book. Otherwise a new editor document is created.

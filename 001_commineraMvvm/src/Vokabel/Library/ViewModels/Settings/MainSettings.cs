@@ -9,7 +9,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using com.minera.Mvvm.Vokabel.Library.Models.Speech;
 using com.minera.Mvvm.Services.Dialog;
-using System.Windows.Threading;
 
 namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Settings
 {

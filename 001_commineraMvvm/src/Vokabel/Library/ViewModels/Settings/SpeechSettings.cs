@@ -199,7 +199,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Settings
                 {
                     try
                     {
-                        return JsonHelper.Serialize<SpeechSettingItem>(this);
+                        return JsonHelper.Serialize(this);
                     }
                     catch
                     {

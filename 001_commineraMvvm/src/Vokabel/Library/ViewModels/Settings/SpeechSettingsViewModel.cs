@@ -1,7 +1,6 @@
 using com.minera.Mvvm.Common;
 using com.minera.Mvvm.Services.Process;
 using com.minera.Mvvm.Utilities;
-using com.minera.Mvvm.Vokabel.Library.DataClasses;
 using com.minera.Mvvm.Vokabel.Library.Resources;
 using com.minera.Mvvm.Vokabel.Library.Services.Speech;
 using com.minera.Mvvm.Vokabel.Library.Utilities;

@@ -1,7 +1,6 @@
 #region
 
 using GalaSoft.MvvmLight.Messaging;
-using GalaSoft.MvvmLight.Threading;
 using com.minera.Mvvm.Common;
 using com.minera.Mvvm.Interfaces;
 using com.minera.Mvvm.Utilities;
@@ -512,7 +511,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
         {
             // Only a close from the user removes the shared object. Other navigations keep it so
             // the view can be serialized and restored.
-            if (navigationReason == NavigationFromReason.ClosedFromClient)
+            if (navigationReason == NavigationFromReason.CurrentViewClosed)
             {
                 // Remove this object from Shared Objects manager.
                 // That is needed since Save On Serializing, we serialize this object.
@@ -1745,7 +1744,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
 
             if (wordsToBeAdded.Count > 0)
             {
-                Document.addWords(wordsToBeAdded);
+                Document.addWords(wordsToBeAdded, false);
                 Stopwatch s = new Stopwatch();
                 s.Start();
 

@@ -1,6 +1,5 @@
 using com.minera.Mvvm.Common;
 using com.minera.Mvvm.Utilities.Gui.List;
-using com.minera.Mvvm.Vokabel.Library.Main;
 using com.minera.Mvvm.Vokabel.Library.Models.VokabelCore;
 using System;
 using System.Collections.ObjectModel;

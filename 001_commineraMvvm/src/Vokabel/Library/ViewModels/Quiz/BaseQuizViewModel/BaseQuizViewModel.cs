@@ -20,6 +20,8 @@ using com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.Result;
 
 namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.BaseQuizViewModel
 {
+    using Quiz = Models.VokabelCore.Quiz;
+
     #region BaseQuizViewModel implementation
 
     [DataContract]
@@ -613,7 +615,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.BaseQuizViewModel
             }
         }
 
-        protected async Task AnswerAsync(string answer,
+        protected async Task<Quiz.AnswerResult> AnswerAsync(string answer,
             bool allAnswersHasToBeAnsweredOtherwiseWrong)
         {
             WordUnit currentAnswer = QuizManager.getCurrentAnswer();
@@ -629,7 +631,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.BaseQuizViewModel
             {
                 PlayRightSound();
             }
-            else if (result == Quiz.AnswerResult.CompletelyWrong)
+            else if (result == Quiz.AnswerResult.Wrong)
             {
                 PlayWrongSound();
 
@@ -681,6 +683,8 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.BaseQuizViewModel
             {
                 OnNewQuestionStarted();
             }
+
+            return result;
         }
 
         /// <summary>
@@ -839,7 +843,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.BaseQuizViewModel
         {
             // The shared entry is removed only for this reason. Other navigations keep the view
             // model available in SharedObjects.
-            if (navigationReason == NavigationFromReason.AlreadyRegistered)
+            if (navigationReason == NavigationFromReason.CurrentViewClosed)
             {
                 IoC.Resolve<SharedObjects>().Objects.Remove(this.ObjectId);
             }
@@ -928,7 +932,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.BaseQuizViewModel
 
                 if (!_IsSpeakable.HasValue)
                 {
-                    if (this.QuizSpeechSettings.SpeechModeValue == QuizSpeechSettings.SpeechMode.None)
+                    if (this.QuizSpeechSettings.SpeechModeValue == QuizSpeechSettings.SpeechMode.Off)
                     {
                         _IsSpeakable = false;
                     }

@@ -402,7 +402,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.CaptureTheWord
             }
 
             // buttonIndex must be a valid index into MovingData.
-            Models.VokabelCore.Quiz.AnswerResult res = await base.AnswerAsync(MovingData[buttonIndex].Text);
+            Models.VokabelCore.Quiz.AnswerResult res = await base.AnswerAsync(MovingData[buttonIndex].Text, false);
             Result.AnswerResult = res;
 
             return Result;

@@ -50,7 +50,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.Utilities
             {
                 // This has no setter of its own. Changing State raises no notice for IsVisible, so
                 // bindings to it may not refresh.
-                return State != LetterState.Hidden;
+                return State != LetterState.NotAnswered;
             }
         }
 

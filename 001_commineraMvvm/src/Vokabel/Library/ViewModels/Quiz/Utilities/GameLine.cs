@@ -15,7 +15,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.Utilities
         {
             foreach (char letter in line.ToCharArray())
             {
-                Letters.Add(new GameLetter(letter, (showNoneCharacters && !Char.IsLetter(letter))?LetterState.Answered:LetterState.Hidden, view));
+                Letters.Add(new GameLetter(letter, (showNoneCharacters && !Char.IsLetter(letter))?LetterState.Answered:LetterState.NotAnswered, view));
             }
         }
 
@@ -53,7 +53,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.Utilities
         {
             foreach (var letter in Letters)
             {
-                if(letter.State == LetterState.Hidden)
+                if(letter.State == LetterState.NotAnswered)
                 {
                     letter.State = LetterState.Answered;
                 }

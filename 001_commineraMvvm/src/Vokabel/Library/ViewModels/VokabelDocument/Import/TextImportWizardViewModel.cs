@@ -700,9 +700,9 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument.Import
 
         public void OnNavigatedFrom(NavigationFromReason navigationReason)
         {
-            // The shared registry entry is removed only when the application exits. Other
+            // The shared registry entry is removed only when this view closes. Other
             // navigation reasons leave it registered.
-            if (navigationReason == NavigationFromReason.ExitApplication)
+            if (navigationReason == NavigationFromReason.CurrentViewClosed)
             {
                 if (this.ObjectId != null)
                 {
