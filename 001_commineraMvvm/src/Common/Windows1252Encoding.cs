@@ -8,7 +8,7 @@ namespace com.minera.Mvvm.Common
     /// </summary>
     public class Windows1252Encoding : Encoding
     {
-        private static readonly Encoding CodePage = CodePagesEncodingProvider.Instance.GetEncoding(1252);
+        private static readonly Encoding Windows1252 = CodePagesEncodingProvider.Instance.GetEncoding(1252);
 
         public Windows1252Encoding()
             : base(1252)
@@ -17,32 +17,32 @@ namespace com.minera.Mvvm.Common
 
         public override int GetByteCount(char[] chars, int index, int count)
         {
-            return CodePage.GetByteCount(chars, index, count);
+            return Windows1252.GetByteCount(chars, index, count);
         }
 
         public override int GetBytes(char[] chars, int charIndex, int charCount, byte[] bytes, int byteIndex)
         {
-            return CodePage.GetBytes(chars, charIndex, charCount, bytes, byteIndex);
+            return Windows1252.GetBytes(chars, charIndex, charCount, bytes, byteIndex);
         }
 
         public override int GetCharCount(byte[] bytes, int index, int count)
         {
-            return CodePage.GetCharCount(bytes, index, count);
+            return Windows1252.GetCharCount(bytes, index, count);
         }
 
         public override int GetChars(byte[] bytes, int byteIndex, int byteCount, char[] chars, int charIndex)
         {
-            return CodePage.GetChars(bytes, byteIndex, byteCount, chars, charIndex);
+            return Windows1252.GetChars(bytes, byteIndex, byteCount, chars, charIndex);
         }
 
         public override int GetMaxByteCount(int charCount)
         {
-            return CodePage.GetMaxByteCount(charCount);
+            return Windows1252.GetMaxByteCount(charCount);
         }
 
         public override int GetMaxCharCount(int byteCount)
         {
-            return CodePage.GetMaxCharCount(byteCount);
+            return Windows1252.GetMaxCharCount(byteCount);
         }
     }
 }

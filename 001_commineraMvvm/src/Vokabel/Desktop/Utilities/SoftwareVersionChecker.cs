@@ -1,5 +1,4 @@
 using com.minera.Mvvm.Common;
-using com.minera.Mvvm.Common.Extensions;
 using com.minera.Mvvm.Services.Dispatcher;
 using com.minera.Mvvm.Services.Settings;
 using com.minera.Mvvm.Utilities;

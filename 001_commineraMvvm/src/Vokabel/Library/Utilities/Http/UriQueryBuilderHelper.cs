@@ -5,7 +5,7 @@ using com.minera.Mvvm.Utilities.Uri;
 
 namespace com.minera.Mvvm.Vokabel.Library.Utilities.Http
 {
-    public class UriQueryBuilderHelper
+    public static class UriQueryBuilderHelper
     {
         /// <summary>
         /// Platforms which are used internally.
@@ -22,7 +22,7 @@ namespace com.minera.Mvvm.Vokabel.Library.Utilities.Http
             Android = 400
         }
 
-        public static void AddSoftwareParameters(UriQueryBuilder builder)
+        public static void AddSoftwareParameters(this UriQueryBuilder builder)
         {
             builder.Parameters.Add("product", "vokabel");
 

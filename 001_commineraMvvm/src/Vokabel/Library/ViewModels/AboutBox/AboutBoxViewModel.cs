@@ -64,7 +64,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.AboutBox
         {
             // Opens the homepage URL from the localized strings through the service registered in
             // the IoC container.
-            com.minera.Mvvm.Utilities.IoC.Resolve<Services.Process.IUriLauncherService>().LaunchUri(T.About_Homepage_Url);
+            com.minera.Mvvm.Utilities.IoC.Resolve<Mvvm.Services.Process.IUriLauncherService>().LaunchUri(T.About_Homepage_Url);
         }
 
         RelayCommand _CommandLaunchEmail;
@@ -79,7 +79,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.AboutBox
 
         private void ExecuteCommandLaunchEmail()
         {
-            com.minera.Mvvm.Utilities.IoC.Resolve<Services.Process.IUriLauncherService>().LaunchEmail(T.About_Support_Email);
+            com.minera.Mvvm.Utilities.IoC.Resolve<Mvvm.Services.Process.IUriLauncherService>().LaunchEmail(T.About_Support_Email);
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.AboutBox
                 }
                 else
                 {
-                    version = com.minera.Mvvm.Utilities.IoC.Resolve<Services.Version.ApplicationVersion>().ToString();
+                    version = com.minera.Mvvm.Utilities.IoC.Resolve<Mvvm.Services.Version.ApplicationVersion>().ToString();
                 }
 
                 return string.Format(text, version);
