@@ -12,7 +12,7 @@ namespace com.minera.Mvvm.Vokabel.Library.Resources
   /// Some ids are fixed by callers that pass them as literals (86, 235-239, 299, 301, 314, 365);
   /// the ids behind the properties and constants start at 400 so they stay clear of those.
   /// </remarks>
-  public class Strings
+  public partial class Strings
   {
     /// <summary>
     /// One language: its code for LanguageCodeData lookups, the culture code stored in the
@@ -717,6 +717,8 @@ namespace com.minera.Mvvm.Vokabel.Library.Resources
         { IdSpeechSettings_Speed_VeryFast, "Very fast" },
         { IdSpeechSettings_Speed_ExstremelyFast, "Extremely fast" },
       };
+
+      AddWindowTexts(texts);
 
       return new LangagueSet
       {
