@@ -336,7 +336,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.OpenExample
         {
             // Upper-casing makes "sv" and "SV" look up the same entry.
             languageCode = languageCode.ToUpper();
-            string language = languageData.Where(ld => ld.LanguageCode == languageCode).Select(ld => ld.Language).FirstOrDefault();
+            string language = languageData.Where(ld => ld.LanguageCode.ToUpper() == languageCode).Select(ld => ld.Language).FirstOrDefault();
 
             // For an unknown code, the header from the server is shown unchanged.
             if( language == null)
