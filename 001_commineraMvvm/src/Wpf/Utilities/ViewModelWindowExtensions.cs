@@ -1,0 +1,102 @@
+using com.minera.Mvvm.Interfaces;
+using com.minera.Mvvm.Misc;
+using com.minera.Mvvm.Services.File;
+using com.minera.Mvvm.Wpf.Services.File;
+using System;
+using System.ComponentModel;
+using System.Windows;
+
+namespace com.minera.Mvvm.Wpf.Utilities
+{
+    public static class ViewModelWindowExtensions
+    {
+        /// <summary>
+        /// Joins a window to the view model in its DataContext at the time of the call: the
+        /// model's close event closes the window, a closing window asks the model's close command
+        /// first, and the model hears of load (navigated to), close (navigated from) and dropped
+        /// files. Each part applies only when the model has the matching interface.
+        /// </summary>
+        public static void InitViewModel(this Window w)
+        {
+            object model = w.DataContext;
+
+            // Set once the model itself asked to close, so Closing does not ask it again; and once
+            // the window is closed, so a late request does nothing.
+            bool closeRequestedByModel = false;
+            bool isClosed = false;
+
+            IViewModelCloseEvent closeEvent = model as IViewModelCloseEvent;
+            if (closeEvent != null)
+            {
+                closeEvent.OnViewModelClose = delegate
+                {
+                    if (isClosed || closeRequestedByModel)
+                    {
+                        return;
+                    }
+
+                    closeRequestedByModel = true;
+                    w.Close();
+                };
+            }
+
+            IViewModelCloseCommand closeCommand = model as IViewModelCloseCommand;
+            if (closeCommand != null)
+            {
+                w.Closing += delegate (object sender, CancelEventArgs e)
+                {
+                    if (closeRequestedByModel)
+                    {
+                        return;
+                    }
+
+                    // The model answers at once; when it must ask the user first it cancels this
+                    // close and raises its close event later.
+                    ExecuteCloseCommandArgs args = new ExecuteCloseCommandArgs();
+                    closeCommand.CommandClose.Execute(args);
+                    e.Cancel = args.CancelClose;
+                };
+            }
+
+            IViewModelNavigatedTo navigatedTo = model as IViewModelNavigatedTo;
+            if (navigatedTo != null)
+            {
+                w.Loaded += delegate
+                {
+                    navigatedTo.OnNavigatedTo(NavigationToReason.CurrentViewCreated);
+                };
+            }
+
+            w.Closed += delegate
+            {
+                isClosed = true;
+
+                IViewModelNavigatedFrom navigatedFrom = model as IViewModelNavigatedFrom;
+                if (navigatedFrom != null)
+                {
+                    navigatedFrom.OnNavigatedFrom(NavigationFromReason.CurrentViewClosed);
+                }
+            };
+
+            IViewModelFileDrop fileDrop = model as IViewModelFileDrop;
+            if (fileDrop != null)
+            {
+                w.AllowDrop = true;
+                w.Drop += delegate (object sender, DragEventArgs e)
+                {
+                    // Only files count; each dropped file is passed on in drop order.
+                    string[] files = e.Data.GetData(DataFormats.FileDrop) as string[];
+                    if (files == null)
+                    {
+                        return;
+                    }
+
+                    foreach (string file in files)
+                    {
+                        fileDrop.OnFileDrop(new FileReference(file));
+                    }
+                };
+            }
+        }
+    }
+}
