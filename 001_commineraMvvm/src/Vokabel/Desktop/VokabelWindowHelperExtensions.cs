@@ -8,7 +8,7 @@ namespace com.minera.Mvvm.Vokabel.Desktop
         /// <summary>
         /// The body is empty, so calls, with or without isQuizWindow, change nothing.
         /// </summary>
-        public static void InitWindowHelper(this Window w, bool isQuizWindow = false) 
+        public static void InitWindowHelper(this Window w, bool isQuizWindow = false, bool fullDialog = false, bool useQuizMode = false, bool commandsVisibileAlways = true)
         {
         }
     }

@@ -19,7 +19,6 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Services.View
     using com.minera.Mvvm.Vokabel.Desktop.Windows.Quiz.NormalQuiz;
     using com.minera.Mvvm.Wpf.Utilities;
     using System.Diagnostics;
-    using com.minera.Mvvm.Vokabel.Library.Services.Navigation;
     using com.minera.Mvvm.Vokabel.Desktop.Windows.Quiz.QuizResult;
     using com.minera.Mvvm.Vokabel.Desktop.Windows.Editor.OpenExample;
 

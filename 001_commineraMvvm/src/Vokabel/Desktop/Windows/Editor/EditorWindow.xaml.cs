@@ -553,7 +553,7 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Windows.Editor
                 {
                     using (Stream stream = new FileStream(fileName, System.IO.FileMode.Create))
                     {
-                        VokabelDocument.Document.save(null, stream);
+                        VokabelDocument.Document.save(null, stream, default);
                     }
                 }
 

@@ -1,4 +1,4 @@
-using com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument.WordViewModel;
+using static com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument.WordViewModel;
 using System;
 using System.Globalization;
 using System.Windows;

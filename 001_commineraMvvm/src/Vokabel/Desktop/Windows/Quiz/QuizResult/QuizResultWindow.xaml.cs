@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using com.minera.Mvvm.Vokabel.Desktop.Utilities;
 using com.minera.Mvvm.Vokabel.Desktop.UserControls.CirclePercent;
-using com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.QuizResult;
 
 namespace com.minera.Mvvm.Vokabel.Desktop.Windows.Quiz.QuizResult
 {
