@@ -20,9 +20,12 @@ namespace com.minera.Mvvm.Wpf.Utilities
         {
             object model = w.DataContext;
 
-            // Set once the model itself asked to close, so Closing does not ask it again; and once
-            // the window is closed, so a late request does nothing.
+            // Set while the model's own close request runs through Closing, so the model is not
+            // asked again; while Closing asks the model, so a close request then only lets that
+            // close go on (Close cannot be called while closing); and once the window is closed,
+            // so a late request does nothing.
             bool closeRequestedByModel = false;
+            bool isAskingModel = false;
             bool isClosed = false;
 
             IViewModelCloseEvent closeEvent = model as IViewModelCloseEvent;
@@ -36,7 +39,12 @@ namespace com.minera.Mvvm.Wpf.Utilities
                     }
 
                     closeRequestedByModel = true;
-                    w.Close();
+
+                    if (!isAskingModel)
+                    {
+                        w.Close();
+                        closeRequestedByModel = false;
+                    }
                 };
             }
 
@@ -53,8 +61,19 @@ namespace com.minera.Mvvm.Wpf.Utilities
                     // The model answers at once; when it must ask the user first it cancels this
                     // close and raises its close event later.
                     ExecuteCloseCommandArgs args = new ExecuteCloseCommandArgs();
-                    closeCommand.CommandClose.Execute(args);
-                    e.Cancel = args.CancelClose;
+
+                    isAskingModel = true;
+                    try
+                    {
+                        closeCommand.CommandClose.Execute(args);
+                    }
+                    finally
+                    {
+                        isAskingModel = false;
+                    }
+
+                    e.Cancel = args.CancelClose && !closeRequestedByModel;
+                    closeRequestedByModel = false;
                 };
             }
 
