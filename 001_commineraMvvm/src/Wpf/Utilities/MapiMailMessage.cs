@@ -68,6 +68,11 @@ namespace com.minera.Mvvm.Wpf.Utilities
 
                 MAPISendMail(IntPtr.Zero, IntPtr.Zero, message, MAPI_LOGON_UI | MAPI_DIALOG, 0);
             }
+            catch (Exception)
+            {
+                // No mail program (or no MAPI32.DLL): an exception on this thread would end the
+                // program, so the mail is dropped as when the user cancels it.
+            }
             finally
             {
                 for (int i = 0; i < written; i++)
