@@ -988,6 +988,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
             
             RaisePropertyChanged(() => Language0To1);
             RaisePropertyChanged(() => Language1To0);
+            RaisePropertyChanged(() => DocumentHeaderViewModel);
         }
 
         public string Language0To1
