@@ -214,6 +214,8 @@ namespace Vokabel.Tests.Support
         /// </summary>
         protected string[] DocWords() => Doc.Document.Words.Select(Spec).ToArray();
 
+        protected static string[] Lines(string text) => text.Replace("\r", "").Split('\n');
+
         protected static string Spec(Word w) => (w.Words[0].Flagged ? "!" : "") + w.Words[0] + "=" + (w.Words[1].Flagged ? "!" : "") + w.Words[1]
             + (w.Comment.Length > 0 ? "=" + w.Comment : "");
 
