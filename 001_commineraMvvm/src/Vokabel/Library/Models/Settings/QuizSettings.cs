@@ -72,7 +72,7 @@ namespace com.minera.Mvvm.Vokabel.Library.Models.Settings
 
             // Writes the backing fields directly so no setter triggers AutoSave while reading. The
             // current value is the fallback when a key is absent.
-            this._QuizCount = roamingSettings.ValueAsInt32(KeyQuizSettingsQuizCount, this.QuizCount, MinQuizCount, MaxQuestionCount);
+            this._QuizCount = roamingSettings.ValueAsInt32(KeyQuizSettingsQuizCount, this.QuizCount, MinQuizCount, MaxQuizCount);
             this._QuestionCount = roamingSettings.ValueAsInt32(KeyQuizSettingsQuestionCount, this.QuestionCount, MinQuestionCount, MaxQuestionCount);
             this._Order = (QuizOrder)roamingSettings.ValueAsEnum(KeyQuizSettingsOrder, this.Order, typeof(QuizOrder));
             this._Requiz = (RequizSetting)roamingSettings.ValueAsEnum(KeyQuizSettingsRequizMode, this.Requiz, typeof(RequizSetting));
