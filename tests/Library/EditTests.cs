@@ -147,18 +147,20 @@ namespace Vokabel.Tests.Library
         [Fact]
         public void CopyCutAndPasteMoveWholeWords()
         {
-            Open("!a * b=1=note", "c=!2", "d=3");
+            Open("!a * b=1=note", "c=!2");
             Select(0, 1);
 
             Doc.CommandCopy.Execute(null);
             Assert.Equal(new[] { "a * b\t1\tnote", "c\t2\t", "" }, Lines(Clipboard.GetText()));
-            Select(0);
             Doc.CommandCut.Execute(null);
-            Assert.Equal(new[] { "c=!2", "d=3" }, DocWords());
+            Assert.Empty(DocWords());
+            Assert.False(Doc.CommandStartQuizNormal.CanExecute(null));
 
             Doc.CommandPaste.Execute(null);
-            Assert.Equal(new[] { "c=!2", "d=3", "!a * b=1=note" }, DocWords());
-            Assert.Equal(4, Doc.Words.Count);
+            Doc.CommandPaste.Execute(null);
+            Assert.Equal(new[] { "!a * b=1=note", "c=!2", "!a * b=1=note", "c=!2" }, DocWords());
+            Assert.Equal(5, Doc.Words.Count);
+            Assert.True(Doc.CommandStartQuizNormal.CanExecute(null));
         }
 
         [Fact]

@@ -1325,7 +1325,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
                     // Every row from the first removed position onward has shifted, so ListIndex
                     // and WordPos are renumbered from there.
                     UpdateWordPositions(selectedPositions[0]);
-                    UpdateUndoRedoState();
+                    OnNumberOfWordsChanged(false);
                 }
             }
         }
