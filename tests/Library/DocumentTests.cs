@@ -33,7 +33,7 @@ namespace Vokabel.Tests.Library
         [Fact]
         public void OpenReadsABook()
         {
-            TestFileReference file = Book("animals.gls", "!Haus * Gebäude=house=noun", "Hund=!dog");
+            TestFileReference file = BookFile("animals.gls", "!Haus * Gebäude=house=noun", "Hund=!dog");
             FileDialogs.OpenResult = new IFileReference[] { file };
 
             Doc.CommandOpen.Execute(null);

@@ -41,7 +41,7 @@ namespace Vokabel.Tests.Library
             Doc.CommandImportFiles.Execute(null);
             ImportViewModel import = Views.Last<ImportViewModel>(ViewTypes.ImportView);
             import.OnViewModelClose = () => Closed = true;
-            TestFileReference book = Book("more.gls", "!Haus=!house", "Hund=dog");
+            TestFileReference book = BookFile("more.gls", "!Haus=!house", "Hund=dog");
 
             import.AddFiles(new IFileReference[] { book, new TestFileReference(Write("more.txt", "Maus\r\nmouse")),
                 new TestFileReference(Path.Combine(Folder, "missing.gls")), new TestFileReference(book.FullPathAndFileName) });

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using com.minera.Mvvm.Interfaces;
 using com.minera.Mvvm.Services.Clipboard;
 using com.minera.Mvvm.Services.Dialog;
@@ -57,6 +58,38 @@ namespace Vokabel.Tests.Support
         }
 
         public T Last<T>(string viewType) => (T)Find(viewType).DataContext;
+    }
+
+    /// <summary>
+    /// The disk file manager reporting a failure in its task, as an async file manager does.
+    /// </summary>
+    public class FaultingFileManager : IFileManager
+    {
+        readonly DiskFileManager Disk = new DiskFileManager();
+
+        public Task<object> ReadFileAsync(IFileReference filereference, OnReadFile readFileCallback, CancellationToken cancelObject)
+        {
+            try
+            {
+                return Disk.ReadFileAsync(filereference, readFileCallback, cancelObject);
+            }
+            catch (Exception e)
+            {
+                return Task.FromException<object>(e);
+            }
+        }
+
+        public Task WriteFileAsync(IFileReference filereference, OnWriteFile writeFileCallback, CancellationToken cancelObject)
+        {
+            try
+            {
+                return Disk.WriteFileAsync(filereference, writeFileCallback, cancelObject);
+            }
+            catch (Exception e)
+            {
+                return Task.FromException(e);
+            }
+        }
     }
 
     public class TestSpeechService : ISpeechService
@@ -152,6 +185,7 @@ namespace Vokabel.Tests.Support
             Dialogs = (TestDialogManager)IoC.Resolve<IDialogManager>();
             FileDialogs = (TestFileDialogManager)IoC.Resolve<IFileDialogManager>();
             Clipboard = (TestClipboard)IoC.Resolve<IClipboardManager>();
+            IoC.Register<IFileManager>(new FaultingFileManager());
             IoC.Register(new SharedObjects());
             IoC.Register<IViewOpener>(Views);
             IoC.Register<ISpeechService>(Speech);
@@ -190,7 +224,7 @@ namespace Vokabel.Tests.Support
         /// A 2.3 book file by Anna, German - English. A word is "lang0=lang1[=comment]"; a leading
         /// "!" on a side stars it.
         /// </summary>
-        protected TestFileReference Book(string name, params string[] words)
+        protected TestFileReference BookFile(string name, params string[] words)
         {
             List<string> lines = new List<string> { "Vokabel 2.3", "Anna", "Animals", "German", "English", words.Length.ToString(), "0", "", "0", "", "" };
             foreach (string[] p in words.Select(w => w.Split('=')))
@@ -205,7 +239,7 @@ namespace Vokabel.Tests.Support
         /// <summary>
         /// Opens a book of these words in the editor.
         /// </summary>
-        protected void Open(params string[] words) => Doc.OpenFile(Book("words.gls", words));
+        protected void Open(params string[] words) => Doc.OpenFile(BookFile("words.gls", words));
 
         protected void Select(params int[] rows) => Selection.Select(rows.Select(r => (object)Doc.Words[r]).ToArray());
 
