@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -26,6 +27,7 @@ using com.minera.Mvvm.Vokabel.Library.Utilities;
 using com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.Result;
 using com.minera.Mvvm.Vokabel.Library.ViewModels.Settings;
 using com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument;
+using Xunit;
 
 namespace Vokabel.Tests.Support
 {
@@ -254,17 +256,40 @@ namespace Vokabel.Tests.Support
             + (w.Comment.Length > 0 ? "=" + w.Comment : "");
 
         /// <summary>
-        /// The editor gets the focus back, which opens the view queued for it (a quiz result).
+        /// The editor gets the focus back, which opens the view queued for it (a quiz result) from a
+        /// task; the rest of OnNavigatedTo runs here, as on the UI thread, before this returns.
         /// </summary>
         protected QuizResultViewModel ResultShown()
         {
-            Doc.OnNavigatedTo(NavigationToReason.CurrentViewCreated);
-            for (int i = 0; i < 200 && Views.Find(ViewTypes.Quiz_Result) == null; i++)
+            SynchronizationContext old = SynchronizationContext.Current;
+            UiContext ui = new UiContext();
+            SynchronizationContext.SetSynchronizationContext(ui);
+            try
             {
-                Thread.Sleep(10);
+                Doc.OnNavigatedTo(NavigationToReason.CurrentViewCreated);
+                while (!ui.Done)
+                {
+                    Assert.True(ui.Posted.TryTake(out (SendOrPostCallback Call, object State) rest, 5000));
+                    rest.Call(rest.State);
+                }
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(old);
             }
 
             return Views.Last<QuizResultViewModel>(ViewTypes.Quiz_Result);
+        }
+
+        class UiContext : SynchronizationContext
+        {
+            public readonly BlockingCollection<(SendOrPostCallback, object)> Posted = new BlockingCollection<(SendOrPostCallback, object)>();
+
+            public bool Done;
+
+            public override void Post(SendOrPostCallback d, object state) => Posted.Add((d, state));
+
+            public override void OperationCompleted() => Done = true;
         }
     }
 }
