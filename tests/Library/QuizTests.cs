@@ -1,4 +1,5 @@
 using System.Linq;
+using com.minera.Mvvm.Common;
 using com.minera.Mvvm.Services.Media;
 using com.minera.Mvvm.Utilities;
 using com.minera.Mvvm.Vokabel.Library;
@@ -12,6 +13,7 @@ using com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.Result;
 using com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.Utilities;
 using Vokabel.Tests.Support;
 using Xunit;
+using BaseQuizViewModel = com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.BaseQuizViewModel.BaseQuizViewModel;
 
 namespace Vokabel.Tests.Library
 {
@@ -22,7 +24,7 @@ namespace Vokabel.Tests.Library
             IoC.Resolve<QuizSettings>().QuizCount = 1;
         }
 
-        T Start<T>(com.minera.Mvvm.Common.RelayCommand start, string viewType) where T : com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.BaseQuizViewModel.BaseQuizViewModel
+        T Start<T>(RelayCommand start, string viewType) where T : BaseQuizViewModel
         {
             start.Execute(null);
             T quiz = Views.Last<T>(viewType);
@@ -55,11 +57,12 @@ namespace Vokabel.Tests.Library
             }
         }
 
-        void AssertResult(int right, int wrong)
+        QuizResultViewModel AssertResult(int right, int wrong)
         {
             Assert.True(Closed);
             QuizResultViewModel result = ResultShown();
             Assert.Equal(new[] { right, wrong }, new[] { result.TotalRightCount, result.TotalErrorCount });
+            return result;
         }
 
         [Fact]
@@ -77,7 +80,7 @@ namespace Vokabel.Tests.Library
             Assert.Equal(new[] { SoundService.TypeOfSound.Right, SoundService.TypeOfSound.Wrong }, Sounds.Played);
             Assert.Equal(2, Dialogs.Messages.Count);
             Assert.Contains("mouse", Dialogs.Messages[1]);
-            QuizResultViewModel result = ResultShown();
+            QuizResultViewModel result = AssertResult(2, 1);
             Assert.Equal(new[] { "house", "dog" }, result.AllRightWords.Select(w => w.Language1Strings[0]));
             Assert.Equal("mouse", result.SomeWrongWords.Single().Language1StringsAsParagraph);
             Assert.Equal(2, result.StarDiffCount);

@@ -107,6 +107,7 @@ namespace Vokabel.Tests.Library
         {
             Doc.CommandShowSettings.Execute(null);
             Assert.NotNull(Views.Find(ViewTypes.SettingsView));
+            // The program's view opener gives the settings window a fresh copy, read, without auto save.
             MainSettings dialog = new MainSettings();
             dialog.ReadSettings();
             dialog.AllowAutoSave = false;
@@ -148,6 +149,7 @@ namespace Vokabel.Tests.Library
         {
             Doc.CommandAbout.Execute(null);
             Assert.Null(Views.Find(ViewTypes.AboutView).DataContext);
+            // The about window makes its own view model.
             AboutBoxViewModel about = new AboutBoxViewModel();
             about.OnViewModelClose = () => Closed = true;
 
