@@ -36,15 +36,20 @@ namespace Vokabel.Tests.Support
     /// </summary>
     public class RecordingViewOpener : IViewOpener
     {
-        readonly List<OpenViewData> Opened = new List<OpenViewData>();
+        readonly List<OpenViewData> _Opened = new List<OpenViewData>();
+
+        public OpenViewData[] Opened
+        {
+            get { lock (_Opened) { return _Opened.ToArray(); } }
+        }
 
         public void OpenView(string viewtype, object datacontext, object objectid) => OpenView(new OpenViewData(viewtype, datacontext, objectid));
 
         public void OpenView(OpenViewData viewData)
         {
-            lock (Opened)
+            lock (_Opened)
             {
-                Opened.Add(viewData);
+                _Opened.Add(viewData);
             }
         }
 
@@ -53,9 +58,9 @@ namespace Vokabel.Tests.Support
         /// </summary>
         public OpenViewData Find(string viewType)
         {
-            lock (Opened)
+            lock (_Opened)
             {
-                return Opened.LastOrDefault(v => v.ViewType == viewType);
+                return _Opened.LastOrDefault(v => v.ViewType == viewType);
             }
         }
 

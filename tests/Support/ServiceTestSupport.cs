@@ -23,29 +23,6 @@ namespace System.Windows
 namespace Vokabel.Tests.Support
 {
     /// <summary>
-    /// Records the views the program asks to open instead of showing windows.
-    /// </summary>
-    public class RecordingViewOpener : IViewOpener
-    {
-        readonly List<OpenViewData> _Opened = new List<OpenViewData>();
-
-        public OpenViewData[] Opened
-        {
-            get { lock (_Opened) { return _Opened.ToArray(); } }
-        }
-
-        public void OpenView(string viewtype, object datacontext, object objectid) => OpenView(new OpenViewData(viewtype, datacontext, objectid));
-
-        public void OpenView(OpenViewData viewData)
-        {
-            lock (_Opened)
-            {
-                _Opened.Add(viewData);
-            }
-        }
-    }
-
-    /// <summary>
     /// One in-process stand-in of the vocabulary service for all tests: HttpServiceLocator keeps the
     /// locator's answer (the stand-in's own addresses) in a static field for the whole process.
     /// The program reaches it as its HTTP proxy, as the desktop program does through App.config.
