@@ -178,6 +178,7 @@ namespace Vokabel.Tests.Desktop
             File.WriteAllText(path, "x");
 
             Assert.True(await file.UpdateFileNameAsync());
+            Assert.True(file.UpdateLatestChangedTimeSync());
             Assert.Equal(File.GetLastWriteTimeUtc(path), file.LatestChangedTime);
         }
     }

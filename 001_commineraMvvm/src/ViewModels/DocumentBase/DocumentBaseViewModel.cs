@@ -673,7 +673,7 @@ namespace com.minera.Mvvm.ViewModels.DocumentBase
                 {
                     getDataTask.Wait();
 
-                    if (!filereference.UpdateFileNameSync())
+                    if (!filereference.UpdateLatestChangedTimeSync())
                     {
                         throw new Exception("Failed to get latest file time");
                     }

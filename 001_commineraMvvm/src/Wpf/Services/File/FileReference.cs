@@ -61,12 +61,11 @@ namespace com.minera.Mvvm.Wpf.Services.File
         }
 
         /// <summary>
-        /// A path names the file for good, so this only tells whether the file still exists. It
-        /// reads the change time too, because a synced read takes it right after this call.
+        /// A path names the file for good, so this only tells whether the file still exists.
         /// </summary>
         public bool UpdateFileNameSync()
         {
-            return UpdateLatestChangedTimeSync();
+            return System.IO.File.Exists(Filename);
         }
 
         public Task<bool> UpdateLatestChangedTimeAsync()
