@@ -134,6 +134,11 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Windows.Editor
 
                 IoC.Resolve<IDispatcherService>().CheckBeginInvokeOnUI(a);
             }
+            else if (e.PropertyName == "ListHasFocus" && Model.ListHasFocus)
+            {
+                // The view model hands the keyboard focus back to the word list after an edit.
+                WordList.Focus();
+            }
         }
 
         /// <summary>

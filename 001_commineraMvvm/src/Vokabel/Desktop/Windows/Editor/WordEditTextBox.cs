@@ -1,5 +1,9 @@
+using System;
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Threading;
+using com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument;
 
 namespace com.minera.Mvvm.Vokabel.Desktop.Windows.Editor
 {
@@ -17,6 +21,59 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Windows.Editor
         public WordEditTextBox()
         {
             this.GotFocus += WordEditTextBox_GotFocus;
+            this.LostFocus += (sender, e) => SetModelFocus(false);
+            this.DataContextChanged += WordEditTextBox_DataContextChanged;
+            this.IsVisibleChanged += (sender, e) => FocusIfAsked();
+        }
+
+        /// <summary>
+        /// The text model in the DataContext asks for the keyboard focus through HasFocus, and
+        /// hears through it when this box gets or loses the focus.
+        /// </summary>
+        private void WordEditTextBox_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            if (e.OldValue is INotifyPropertyChanged oldModel)
+            {
+                oldModel.PropertyChanged -= Model_PropertyChanged;
+            }
+
+            if (e.NewValue is INotifyPropertyChanged newModel)
+            {
+                newModel.PropertyChanged += Model_PropertyChanged;
+            }
+
+            FocusIfAsked();
+        }
+
+        private void Model_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(BaseTextModel.HasFocus))
+            {
+                FocusIfAsked();
+            }
+        }
+
+        /// <summary>
+        /// The focus is given once the box is shown, after the pending layout.
+        /// </summary>
+        private void FocusIfAsked()
+        {
+            BaseTextModel model = DataContext as BaseTextModel;
+
+            if (model != null && model.HasFocus && IsVisible && !IsKeyboardFocusWithin)
+            {
+                Dispatcher.BeginInvoke(new Action(() => Focus()), DispatcherPriority.Input);
+            }
+        }
+
+        private void SetModelFocus(bool hasFocus)
+        {
+            BaseTextModel model = DataContext as BaseTextModel;
+
+            if (model != null)
+            {
+                model.HasFocus = hasFocus;
+            }
         }
 
         private void WordEditTextBox_GotFocus(object sender, RoutedEventArgs e)
@@ -31,6 +88,7 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Windows.Editor
             }
 
             SelectLastOnNextFocus = false;
+            SetModelFocus(true);
         }
     }
 }
