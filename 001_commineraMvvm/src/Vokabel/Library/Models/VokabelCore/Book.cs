@@ -1613,9 +1613,8 @@ namespace com.minera.Mvvm.Vokabel.Library.Models.VokabelCore
                 pos++;
                 if (pos >= Words.Count)
                 {
-                    // For startPos outside 0..Count-1, one pass from 0 is made and then -1 is
-                    // returned. The exception is startPos of -1, where the loop never enters and
-                    // -1 is returned without a search.
+                    // For startPos outside 0..Count-1, -1 included, one pass from 0 is made and
+                    // then -1 is returned.
                     if (startPos < 0 || startPos >= Words.Count)
                         return -1;
                     pos = 0;
