@@ -307,7 +307,6 @@ namespace VocabularyServices
             public int Status { get; set; }
             public string ContentType { get; set; }
             public byte[] Body { get; set; }
-            public string BodyText => Encoding.UTF8.GetString(Body);
         }
 
         static Response Json(object value)

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
@@ -11,15 +10,6 @@ namespace com.minera.Mvvm.Utilities.Collection
     /// </summary>
     public class PrestoObservableCollection<T> : ObservableCollection<T>
     {
-        public PrestoObservableCollection()
-        {
-        }
-
-        public PrestoObservableCollection(IEnumerable<T> collection)
-            : base(collection)
-        {
-        }
-
         public void ClearItemsAndNotifyChangeOnlyWhenDone()
         {
             Items.Clear();
