@@ -5,21 +5,23 @@ using System.Windows.Markup;
 namespace Fluent
 {
     /// <summary>
-    /// A group of ribbon controls: a plain group box whose content is a row of controls.
+    /// A group of ribbon controls: a plain group box whose content is a menu bar holding the
+    /// controls. A DropDownButton or SplitButton with items is then a top-level menu header, which
+    /// opens its items on a click; any other control is shown inside a plain menu entry.
     /// </summary>
     [ContentProperty("Items")]
     public class RibbonGroupBox : GroupBox
     {
-        private readonly StackPanel ItemPanel = new StackPanel { Orientation = Orientation.Horizontal };
+        private readonly Menu ItemMenu = new Menu();
 
         public RibbonGroupBox()
         {
-            Content = ItemPanel;
+            Content = ItemMenu;
         }
 
-        public UIElementCollection Items
+        public ItemCollection Items
         {
-            get { return ItemPanel.Children; }
+            get { return ItemMenu.Items; }
         }
     }
 }
