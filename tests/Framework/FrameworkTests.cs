@@ -24,6 +24,7 @@ namespace Vokabel.Tests.Framework
             Assert.True(settings.ValueAsBool("absent", true));
             Assert.Equal("x", settings.ValueAsString("absent", "x"));
             Assert.Equal(7, settings.ValueAsInt32("text", 7, 0, 10));
+            Assert.Equal(-1, settings.ValueAsInt32("absent", -1, 0, 10));
             Assert.Equal(Mode.Second, settings.ValueAsEnum("absent", Mode.Second));
             Assert.Equal(new DateTime(2020, 1, 2), settings.ValueAsDateTime("text", new DateTime(2020, 1, 2)));
         }

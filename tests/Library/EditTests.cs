@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using com.minera.Mvvm.Common;
 using com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument;
 using Vokabel.Tests.Support;
 using Xunit;
@@ -127,6 +129,78 @@ namespace Vokabel.Tests.Library
             Doc.CommandRedo.Execute(null);
             Assert.Equal(new[] { "b=2", "a=1" }, DocWords());
             Assert.True(Doc.CommandRedo.CanExecute(null));
+        }
+
+        /// <summary>
+        /// Starts editing a row and types over its second language, as the editor's word box does.
+        /// </summary>
+        void Typing(int row, string text)
+        {
+            Doc.StartEdit(row);
+            Doc.Words[row].Language1Strings[0].Text = text;
+        }
+
+        [Fact]
+        public void CommandsEndTheRunningEditFirst()
+        {
+            Open("b=2", "a=1", "c=3", "d=4");
+            Select(1);
+            Typing(1, "one");
+            Doc.CommandCut.Execute(null);
+            Doc.StopEdit();
+            Assert.Equal(new[] { "b=2", "c=3", "d=4" }, DocWords());
+
+            Typing(0, "two");
+            Doc.Sort(1);
+            Doc.StopEdit();
+            Assert.Equal(new[] { "c=3", "d=4", "b=two" }, DocWords());
+
+            Typing(0, "drei");
+            Doc.CommandUndo.Execute(null);
+            Doc.StopEdit();
+            Assert.Equal(new[] { "c=3", "d=4", "b=two" }, DocWords());
+
+            Typing(2, "zwei");
+            Doc.CommandRedo.Execute(null);
+            Doc.StopEdit();
+            Assert.Equal(new[] { "c=3", "d=4", "b=zwei" }, DocWords());
+
+            Select(1);
+            Typing(1, "vier");
+            Doc.CommandDeleteItems.Execute(null);
+            Doc.StopEdit();
+            Assert.Equal(new[] { "c=3", "b=zwei" }, DocWords());
+
+            Clipboard.SetText("C");
+            Typing(0, "drei");
+            Doc.CommandPasteLanguage0.Execute(null);
+            Doc.StopEdit();
+            Assert.Equal(new[] { "C=drei", "b=zwei" }, DocWords());
+
+            Select(0);
+            Doc.CommandCopy.Execute(null);
+            Typing(2, "fünf");
+            Doc.SelectedWord.Language0Strings[0].Text = "e";
+            Doc.CommandPaste.Execute(null);
+            Doc.StopEdit();
+            Assert.Equal(new[] { "C=drei", "b=zwei", "e=fünf", "C=drei" }, DocWords());
+        }
+
+        [Fact]
+        public void StarCommandsOfOneLanguageFollowTheSelection()
+        {
+            Open("a=1");
+            RelayCommand[] commands = { Doc.CommandSetStarsLanguage0, Doc.CommandSetStarsLanguage1, Doc.CommandClearStarsLanguage0,
+                Doc.CommandClearStarsLanguage1, Doc.CommandToggleStarsLanguage0, Doc.CommandToggleStarsLanguage1 };
+            List<RelayCommand> asked = new List<RelayCommand>();
+            foreach (RelayCommand command in commands)
+            {
+                command.CanExecuteChanged += (s, e) => asked.Add(command);
+            }
+
+            Select(0);
+
+            Assert.Equal(commands, asked);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System.Linq;
 using com.minera.Mvvm.Common;
+using com.minera.Mvvm.Interfaces;
 using com.minera.Mvvm.Services.Media;
 using com.minera.Mvvm.Utilities;
 using com.minera.Mvvm.Vokabel.Library;
@@ -188,6 +189,35 @@ namespace Vokabel.Tests.Library
 
             Assert.Single(Dialogs.Messages);
             AssertResult(2, 1);
+        }
+
+        [Fact]
+        public void TheEditorListensOnceAfterTheResultHasBeenShown()
+        {
+            Open("Haus=house", "Hund=dog");
+            Views.Opening = () => Doc.OnNavigatedFrom(NavigationFromReason.NewViewOpened);
+            FlashCardViewModel cards = Start<FlashCardViewModel>(Doc.CommandStartQuizFlashcard, ViewTypes.Quiz_Flashcard);
+            cards.CommandSetRight.Execute(null);
+            cards.CommandSetRight.Execute(null);
+
+            AssertResult(2, 0);
+            Doc.OnNavigatedTo(NavigationToReason.CurrentViewCreated);
+
+            Assert.Equal(1, Clipboard.Listeners);
+        }
+
+        [Fact]
+        public void QuizDirectionChosenInTheEditorIsUsedAndKept()
+        {
+            Open("Haus=house", "Hund=dog");
+
+            Doc.QuizSettings.Language1To0 = true;
+            NormalQuizViewModel quiz = Start<NormalQuizViewModel>(Doc.CommandStartQuizNormal, ViewTypes.Quiz_Normal);
+
+            Assert.Equal("house", quiz.CurrentQuestion);
+            QuizSettings restarted = new QuizSettings();
+            restarted.ReadSettings();
+            Assert.True(restarted.Language1To0);
         }
 
         [Fact]

@@ -8,6 +8,7 @@ using com.minera.Mvvm.Vokabel.Library.Models.Settings;
 using com.minera.Mvvm.Vokabel.Library.Utilities;
 using com.minera.Mvvm.Vokabel.Library.ViewModels.AboutBox;
 using com.minera.Mvvm.Vokabel.Library.ViewModels.Settings;
+using com.minera.Mvvm.Vokabel.Library.ViewModels.TipsManager;
 using com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument.Header;
 using Vokabel.Tests.Support;
 using Xunit;
@@ -142,6 +143,13 @@ namespace Vokabel.Tests.Library
             Assert.Empty(Settings.Roaming.Recent);
             Assert.False(Doc.RecentFileList.HasRecentFileList);
             Assert.False(dialog.CommandClearRecentFiles.CanExecute(null));
+        }
+
+        [Fact]
+        public void TipsStartWithTheFirstAndGoOnAtTheNextLaunch()
+        {
+            Assert.Equal(235, new TipsManager().TextLink.TextId);
+            Assert.Equal(299, new TipsManager().TextLink.TextId);
         }
 
         [Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -12,6 +11,7 @@ using System.Threading.Tasks;
 using com.minera.Mvvm.Interfaces;
 using com.minera.Mvvm.Services.Clipboard;
 using com.minera.Mvvm.Services.Dialog;
+using com.minera.Mvvm.Services.Dispatcher;
 using com.minera.Mvvm.Services.File;
 using com.minera.Mvvm.Services.Media;
 using com.minera.Mvvm.Services.Process;
@@ -38,6 +38,11 @@ namespace Vokabel.Tests.Support
     {
         readonly List<OpenViewData> _Opened = new List<OpenViewData>();
 
+        /// <summary>
+        /// Runs as each view opens, as its window takes the focus.
+        /// </summary>
+        public Action Opening;
+
         public OpenViewData[] Opened
         {
             get { lock (_Opened) { return _Opened.ToArray(); } }
@@ -47,6 +52,7 @@ namespace Vokabel.Tests.Support
 
         public void OpenView(OpenViewData viewData)
         {
+            Opening?.Invoke();
             lock (_Opened)
             {
                 _Opened.Add(viewData);
@@ -208,6 +214,7 @@ namespace Vokabel.Tests.Support
             IoC.Register(speech);
             QuizSettings quiz = new QuizSettings();
             quiz.ReadSettings();
+            quiz.AutoSaveSettings = true;
             IoC.Register(quiz);
             main.ReadSettingsAndSetLanguage();
 
@@ -261,40 +268,14 @@ namespace Vokabel.Tests.Support
             + (w.Comment.Length > 0 ? "=" + w.Comment : "");
 
         /// <summary>
-        /// The editor gets the focus back, which opens the view queued for it (a quiz result) from a
-        /// task; the rest of OnNavigatedTo runs here, as on the UI thread, before this returns.
+        /// The editor gets the focus back, which opens the view queued for it (a quiz result) once
+        /// the navigation is done.
         /// </summary>
         protected QuizResultViewModel ResultShown()
         {
-            SynchronizationContext old = SynchronizationContext.Current;
-            UiContext ui = new UiContext();
-            SynchronizationContext.SetSynchronizationContext(ui);
-            try
-            {
-                Doc.OnNavigatedTo(NavigationToReason.CurrentViewCreated);
-                while (!ui.Done)
-                {
-                    Assert.True(ui.Posted.TryTake(out (SendOrPostCallback Call, object State) rest, 5000));
-                    rest.Call(rest.State);
-                }
-            }
-            finally
-            {
-                SynchronizationContext.SetSynchronizationContext(old);
-            }
-
+            Doc.OnNavigatedTo(NavigationToReason.CurrentViewCreated);
+            ((UiThreadDispatcher)IoC.Resolve<IDispatcherService>()).RunQueued();
             return Views.Last<QuizResultViewModel>(ViewTypes.Quiz_Result);
-        }
-
-        class UiContext : SynchronizationContext
-        {
-            public readonly BlockingCollection<(SendOrPostCallback, object)> Posted = new BlockingCollection<(SendOrPostCallback, object)>();
-
-            public bool Done;
-
-            public override void Post(SendOrPostCallback d, object state) => Posted.Add((d, state));
-
-            public override void OperationCompleted() => Done = true;
         }
     }
 }

@@ -168,6 +168,8 @@ namespace Vokabel.Tests.Support
 
         public event ClipboardChangedEventHandler OnClipboardChanged;
 
+        public int Listeners => OnClipboardChanged?.GetInvocationList().Length ?? 0;
+
         void Changed() => OnClipboardChanged?.Invoke(this, EventArgs.Empty);
 
         public void SetText(string text) { Data.Clear(); Text = text; Changed(); }
@@ -179,10 +181,24 @@ namespace Vokabel.Tests.Support
         public bool ContainsData(string dataformat) => Data.ContainsKey(dataformat);
     }
 
-    public class ImmediateDispatcher : IDispatcherService
+    /// <summary>
+    /// The tests' thread is the UI thread: an action for it runs at once, one for later waits
+    /// until RunQueued.
+    /// </summary>
+    public class UiThreadDispatcher : IDispatcherService
     {
+        readonly Queue<Action> Later = new Queue<Action>();
+
         public void CheckBeginInvokeOnUI(Action action) => action();
-        public void RunLaterOnUI(Action action) => action();
+        public void RunLaterOnUI(Action action) => Later.Enqueue(action);
+
+        public void RunQueued()
+        {
+            while (Later.Count > 0)
+            {
+                Later.Dequeue()();
+            }
+        }
     }
 
     public static class TestHost
@@ -201,7 +217,7 @@ namespace Vokabel.Tests.Support
             IoC.Register<IFileDialogManager>(new TestFileDialogManager());
             IoC.Register<IFileManager>(new DiskFileManager());
             IoC.Register<IClipboardManager>(new TestClipboard());
-            IoC.Register<IDispatcherService>(new ImmediateDispatcher());
+            IoC.Register<IDispatcherService>(new UiThreadDispatcher());
 
             return resolver;
         }

@@ -47,20 +47,26 @@ namespace com.minera.Mvvm.Services.Settings
         }
 
         /// <summary>
-        /// A value outside minValue to maxValue is moved to the nearest of the two.
+        /// A stored value outside minValue to maxValue is moved to the nearest of the two; the
+        /// default comes back as given.
         /// </summary>
         public int ValueAsInt32(string keyname, int defaultValue, int minValue, int maxValue)
         {
             object value = this[keyname];
             int result;
 
+            if (value == null)
+            {
+                return defaultValue;
+            }
+
             try
             {
-                result = value == null ? defaultValue : Convert.ToInt32(value, CultureInfo.InvariantCulture);
+                result = Convert.ToInt32(value, CultureInfo.InvariantCulture);
             }
             catch (FormatException)
             {
-                result = defaultValue;
+                return defaultValue;
             }
 
             return Math.Max(minValue, Math.Min(maxValue, result));

@@ -87,8 +87,11 @@ namespace com.minera.Mvvm.Vokabel.Desktop
             speechSettings.ReadSettings();
             IoC.Register<SpeechSettings>(speechSettings);
 
+            // The shared quiz settings store each change at once (the quiz direction chosen on the
+            // ribbon); the dialogs work on their own copies.
             QuizSettings quizSettings = new QuizSettings();
             quizSettings.ReadSettings();
+            quizSettings.AutoSaveSettings = true;
             IoC.Register<QuizSettings>(quizSettings);
 
             IoC.Register<QuizSummaryHistoryManager>(new QuizSummaryHistoryManager());

@@ -14,9 +14,12 @@ namespace com.minera.Mvvm.Wpf.Utilities
         /// Joins a window to the view model in its DataContext at the time of the call: the
         /// model's close event closes the window, a closing window asks the model's close command
         /// first, and the model hears of load (navigated to), close (navigated from) and dropped
-        /// files. Each part applies only when the model has the matching interface.
+        /// files. Each part applies only when the model has the matching interface. With
+        /// followsActivation the model also hears when the window loses the activation (navigated
+        /// from, a new view opened) and gets it back (navigated to), each navigation to paired with
+        /// one from.
         /// </summary>
-        public static void InitViewModel(this Window w)
+        public static void InitViewModel(this Window w, bool followsActivation = false)
         {
             object model = w.DataContext;
 
@@ -78,19 +81,56 @@ namespace com.minera.Mvvm.Wpf.Utilities
             }
 
             IViewModelNavigatedTo navigatedTo = model as IViewModelNavigatedTo;
+            IViewModelNavigatedFrom navigatedFrom = model as IViewModelNavigatedFrom;
+
+            // True from a navigation to the model until the next navigation from it.
+            bool isNavigatedTo = false;
+
             if (navigatedTo != null)
             {
+                // A window activated before it has loaded (Activated comes first) or while a
+                // dialog opened by a Loaded handler is closing is navigated to only once.
+                Action navigateTo = delegate
+                {
+                    if (!isNavigatedTo && !isClosed)
+                    {
+                        isNavigatedTo = true;
+                        navigatedTo.OnNavigatedTo(NavigationToReason.CurrentViewCreated);
+                    }
+                };
+
                 w.Loaded += delegate
                 {
-                    navigatedTo.OnNavigatedTo(NavigationToReason.CurrentViewCreated);
+                    navigateTo();
                 };
+
+                if (followsActivation && navigatedFrom != null)
+                {
+                    // A window this one opens, or another program, takes the activation; when
+                    // that window closes, WPF activates its owner again.
+                    w.Deactivated += delegate
+                    {
+                        if (isNavigatedTo && !isClosed)
+                        {
+                            isNavigatedTo = false;
+                            navigatedFrom.OnNavigatedFrom(NavigationFromReason.NewViewOpened);
+                        }
+                    };
+
+                    w.Activated += delegate
+                    {
+                        if (w.IsLoaded)
+                        {
+                            navigateTo();
+                        }
+                    };
+                }
             }
 
             w.Closed += delegate
             {
                 isClosed = true;
 
-                IViewModelNavigatedFrom navigatedFrom = model as IViewModelNavigatedFrom;
                 if (navigatedFrom != null)
                 {
                     navigatedFrom.OnNavigatedFrom(NavigationFromReason.CurrentViewClosed);

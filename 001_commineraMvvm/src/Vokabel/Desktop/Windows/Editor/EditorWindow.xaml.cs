@@ -58,7 +58,9 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Windows.Editor
 
             DataContext = model;
 
-            this.InitViewModel();
+            // The model opens the view queued for it (a quiz result) and refreshes its rows each
+            // time the editor gets the activation back.
+            this.InitViewModel(true);
 
             GridUpdateNotificationPanel.DataContext = IoC.Resolve<SoftwareVersionChecker>();
 
@@ -122,8 +124,9 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Windows.Editor
 
         private void VokabelDocument_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            // Selecting the search text and focusing the box go through the dispatcher service so
-            // they run on the UI thread.
+            // Selecting the search text and focusing the box are queued on the UI thread: this
+            // window subscribed before the box's Visibility binding, which shows the box only after
+            // this handler, and a hidden element takes no focus.
             if (e.PropertyName == "IsSearchVisible" && Model.IsSearchVisible)
             {
                 System.Action a = delegate
@@ -132,7 +135,7 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Windows.Editor
                     TextBoxSearch.Focus();
                 };
 
-                IoC.Resolve<IDispatcherService>().CheckBeginInvokeOnUI(a);
+                IoC.Resolve<IDispatcherService>().RunLaterOnUI(a);
             }
             else if (e.PropertyName == "ListHasFocus" && Model.ListHasFocus)
             {

@@ -396,18 +396,15 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
         {
             if (_ViewToOpenOnFocus != null)
             {
-                // The field is cleared before the await so that a re-entrant navigation cannot
-                // open the same view twice.
+                // The field is cleared first so that a re-entrant navigation cannot open the same
+                // view twice.
                 OpenViewData viewData = _ViewToOpenOnFocus;
                 _ViewToOpenOnFocus = null;
-                // The view is opened after this navigation has completed, marshalled back to the
-                // UI thread.
-                await Task.Run(() =>
+                // The view is opened after this navigation has completed, queued on the UI thread,
+                // so the navigation from this view that its opening brings follows this one.
+                IoC.Resolve<IDispatcherService>().RunLaterOnUI(() =>
                 {
-                    IoC.Resolve<IDispatcherService>().CheckBeginInvokeOnUI(() =>
-                    {
-                        IoC.Resolve<IViewOpener>().OpenView(viewData);
-                    });
+                    IoC.Resolve<IViewOpener>().OpenView(viewData);
                 });
             }
 
@@ -1503,6 +1500,8 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
         /// </summary>
         private void PasteSingleColumn(int columnId)
         {
+            StopEdit();
+
             List<string> textLines = new List<string>();
 
             if (IoC.Resolve<IClipboardManager>().ContainsText())
@@ -1633,6 +1632,8 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
         /// </summary>
         private void ExecuteCommandPaste()
         {
+            StopEdit();
+
             List<Word> wordsToBeAdded = new List<Word>();
             bool importData = true;
 
@@ -1834,6 +1835,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
 
         private void ExecuteCommandCut()
         {
+            StopEdit();
             CopySelection(true);
         }
 
@@ -1970,6 +1972,8 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
         /// </summary>
         private void ExecuteCommandUndoCommand()
         {
+            StopEdit();
+
             if (!Document.canUndo())
             {
                 return;
@@ -2023,6 +2027,8 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
 
         private void ExecuteCommandRedoCommand()
         {
+            StopEdit();
+
             if (!Document.canRedo())
             {
                 return;
@@ -2118,6 +2124,12 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
             CommandSetStars.RaiseCanExecuteChanged();
             CommandClearStars.RaiseCanExecuteChanged();
             CommandToggleStars.RaiseCanExecuteChanged();
+            CommandSetStarsLanguage0.RaiseCanExecuteChanged();
+            CommandSetStarsLanguage1.RaiseCanExecuteChanged();
+            CommandClearStarsLanguage0.RaiseCanExecuteChanged();
+            CommandClearStarsLanguage1.RaiseCanExecuteChanged();
+            CommandToggleStarsLanguage0.RaiseCanExecuteChanged();
+            CommandToggleStarsLanguage1.RaiseCanExecuteChanged();
             CommandSwapLanguageData.RaiseCanExecuteChanged();
 
             RaisePropertyChanged(() => HasSelection);
@@ -3213,6 +3225,8 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
         /// </summary>
         private void ExecuteCommandDeleteItems()
         {
+            StopEdit();
+
             if (!HasSelection)
             {
                 return;
@@ -3553,6 +3567,8 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
         /// <param name="language">Declares language to sort after (0 or 1).</param>
         public void Sort(int language)
         {
+            StopEdit();
+
             if (Document.sort(language))
             {
                 UpdateWordList();
