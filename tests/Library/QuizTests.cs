@@ -195,12 +195,14 @@ namespace Vokabel.Tests.Library
         public void TheEditorListensOnceAfterTheResultHasBeenShown()
         {
             Open("Haus=house", "Hund=dog");
+            // As on the desktop, each window the editor opens takes its activation.
             Views.Opening = () => Doc.OnNavigatedFrom(NavigationFromReason.NewViewOpened);
             FlashCardViewModel cards = Start<FlashCardViewModel>(Doc.CommandStartQuizFlashcard, ViewTypes.Quiz_Flashcard);
             cards.CommandSetRight.Execute(null);
             cards.CommandSetRight.Execute(null);
 
             AssertResult(2, 0);
+            // The result window closes.
             Doc.OnNavigatedTo(NavigationToReason.CurrentViewCreated);
 
             Assert.Equal(1, Clipboard.Listeners);
