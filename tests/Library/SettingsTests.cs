@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using com.minera.Mvvm.Interfaces;
 using com.minera.Mvvm.Services.Dialog;
 using com.minera.Mvvm.Services.Version;
 using com.minera.Mvvm.Utilities;
@@ -7,6 +8,7 @@ using com.minera.Mvvm.Vokabel.Library;
 using com.minera.Mvvm.Vokabel.Library.Models.Settings;
 using com.minera.Mvvm.Vokabel.Library.Utilities;
 using com.minera.Mvvm.Vokabel.Library.ViewModels.AboutBox;
+using com.minera.Mvvm.Vokabel.Library.ViewModels.FileAction;
 using com.minera.Mvvm.Vokabel.Library.ViewModels.Settings;
 using com.minera.Mvvm.Vokabel.Library.ViewModels.TipsManager;
 using com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument.Header;
@@ -143,6 +145,22 @@ namespace Vokabel.Tests.Library
             Assert.Empty(Settings.Roaming.Recent);
             Assert.False(Doc.RecentFileList.HasRecentFileList);
             Assert.False(dialog.CommandClearRecentFiles.CanExecute(null));
+        }
+
+        [Fact]
+        public void StartPageAsksForAReviewOnlyOnceItIsTime()
+        {
+            int messages = Dialogs.Messages.Count;
+            new FileActionViewModel().OnNavigatedTo(NavigationToReason.CurrentViewCreated);
+            Assert.Equal(messages, Dialogs.Messages.Count);
+            Assert.True(ReviewSettings.MayWantToReview);
+
+            ReviewSettings.LaunchCount = ReviewSettings.LaunchCountBeforeAskForReview;
+            Dialogs.Answers.Enqueue(DialogManagerButton.No);
+            new FileActionViewModel().OnNavigatedTo(NavigationToReason.CurrentViewCreated);
+
+            Assert.Equal(messages + 1, Dialogs.Messages.Count);
+            Assert.False(ReviewSettings.MayWantToReview);
         }
 
         [Fact]

@@ -61,8 +61,9 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Converters.Utilities
             }
 
             // Passing false switches state at once, without animated transitions. The bool result
-            // is ignored, so a name that matches no state leaves the element unchanged.
-            VisualStateManager.GoToElementState(element, e.NewValue.ToString(), false);
+            // is ignored, so a name that matches no state, or a null value passed as an empty
+            // name, leaves the element unchanged.
+            VisualStateManager.GoToElementState(element, newValue ?? String.Empty, false);
         }
     }
 }

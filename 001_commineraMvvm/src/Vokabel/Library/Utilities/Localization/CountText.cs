@@ -97,7 +97,7 @@ namespace com.minera.Mvvm.Vokabel.Library.Utilities.Localization
         /// breaks and Count is never updated.
         /// </summary>
         public ListCountText(int zeroid, int oneid, int multiid, INotifyCollectionChanged collection)
-            : base(zeroid, oneid, multiid)
+            : base(zeroid, oneid, multiid, 0)
         {
             Collection = collection as System.Collections.IList;
 

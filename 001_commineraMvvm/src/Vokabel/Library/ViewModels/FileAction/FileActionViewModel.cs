@@ -81,7 +81,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.FileAction
                         fai.Header.Language1 = "English";
                         fai.Header.NumberOfWords = 1234;
                         fai.Header.StarCount0 = 512;
-                        fai.Header.StarCount0 = 789;
+                        fai.Header.StarCount1 = 789;
 
                         fai.Title = "Yada yada";
                     }
@@ -305,8 +305,8 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.FileAction
             
             UpdateLanguageDependendStrings();
 
-            // Without a dialog, result stays No, so the No branch turns off MayWantToReview
-            // whenever it is true and ShouldSuggestReview is false.
+            // The answer is only acted on when the dialog has been shown, so MayWantToReview
+            // stays until it is time to ask.
             DialogManagerButton result = DialogManagerButton.No;
 
             if (ReviewSettings.MayWantToReview)
@@ -317,24 +317,24 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.FileAction
                     T.Dialog_SuggestReviewHeading, T.Dialog_SuggestReviewBody,
                     T.Dialog_Button_Yes, T.Dialog_Button_NoThanks,
                     DialogManagerImage.None, DialogManagerButton.No, DialogManagerButton.No);
-                }
 
-                if (result == DialogManagerButton.Yes)
-                {
-                    Uri reviewLink;
+                    if (result == DialogManagerButton.Yes)
+                    {
+                        Uri reviewLink;
 
-                    reviewLink = new Uri("ms-windows-store://review/?ProductId=YOUR_PRODUCT_ID");
+                        reviewLink = new Uri("ms-windows-store://review/?ProductId=YOUR_PRODUCT_ID");
 
-                    ReviewSettings.MayWantToReview = false;
-                    IoC.Resolve<IUriLauncherService>().LaunchUri(reviewLink);
-                }
-                else if (result == DialogManagerButton.No)
-                {
-                    ReviewSettings.MayWantToReview = false;
-                }
-                else
-                {
-                    ReviewSettings.LaunchCount = 0;
+                        ReviewSettings.MayWantToReview = false;
+                        IoC.Resolve<IUriLauncherService>().LaunchUri(reviewLink);
+                    }
+                    else if (result == DialogManagerButton.No)
+                    {
+                        ReviewSettings.MayWantToReview = false;
+                    }
+                    else
+                    {
+                        ReviewSettings.LaunchCount = 0;
+                    }
                 }
             }
         }

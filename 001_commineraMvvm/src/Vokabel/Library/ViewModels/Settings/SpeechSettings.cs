@@ -101,10 +101,9 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Settings
                 {
                     if (save)
                     {
-                        // Items is filled from at most MaxItemCount keys and Add keeps one entry
-                        // per language, so this move-to-top branch is reached only if the list
-                        // grew past that limit.
-                        if (i >= MaxItemCount)
+                        // An item at SavePosThreashold or below moves to the top, so a language in
+                        // use is not pushed out of the saved slots by later additions.
+                        if (i >= SavePosThreashold)
                         {
                             /// Move it to top
                             SpeechSettingItem save_item = Items[i];
