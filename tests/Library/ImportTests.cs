@@ -35,6 +35,23 @@ namespace Vokabel.Tests.Library
         }
 
         [Fact]
+        public void ColumnsBelowOneGiveNoSampleWords()
+        {
+            Open("Katze=cat");
+            Clipboard.SetText("Haus\thouse\r\nHund\tdog");
+
+            Doc.CommandPaste.Execute(null);
+            TextImportWizardViewModel wizard = Views.Last<TextImportWizardViewModel>(ViewTypes.TextImportWizardView);
+            wizard.QuestionColumn = 0;
+            Assert.Empty(wizard.SampleWords);
+            wizard.QuestionColumn = 1;
+            wizard.AnswerColumn = -1;
+            Assert.Empty(wizard.SampleWords);
+            wizard.AnswerColumn = 2;
+            Assert.Equal(2, wizard.SampleWords.Count);
+        }
+
+        [Fact]
         public async Task FileImportAddsTheWordsOfTheFilesRead()
         {
             Open("Katze=cat");

@@ -779,9 +779,9 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument.Import
 
                     // Column numbers are 1-based. A line qualifies only if both chosen columns
                     // exist and neither one is blank after splitting. Columns set to 0 or less
-                    // would index out of range here.
-                    if ((AnswerColumn <= lSplit.Length) && 
-                        (QuestionColumn <= lSplit.Length) && 
+                    // match no column.
+                    if ((AnswerColumn > 0) && (AnswerColumn <= lSplit.Length) && 
+                        (QuestionColumn > 0) && (QuestionColumn <= lSplit.Length) && 
                         !string.IsNullOrWhiteSpace(lSplit[AnswerColumn - 1]) && 
                         !string.IsNullOrWhiteSpace(lSplit[QuestionColumn - 1]))
                     {
