@@ -181,6 +181,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument.Import
 
         private bool AllowUpdateSample;
 
+        [DataMember]
         private List<string> _TextLines;
         public List<string> TextLines
         {
@@ -684,10 +685,9 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument.Import
         {
             base.OnDeserialized(context);
 
-            // Only MainViewObjectId is a data member. Everything else is rebuilt after
-            // deserialization from the built-in sample text, not from the text that was originally
-            // pasted.
-            ImportViewModelInit(null);
+            // Only MainViewObjectId and the pasted lines are data members. Everything else is
+            // rebuilt after deserialization from those lines, as when the wizard was first opened.
+            ImportViewModelInit(string.Join("\r\n", TextLines));
         }
 
         public override ObjectSerializingType SerializingType
