@@ -238,6 +238,17 @@ namespace Vokabel.Tests.Library
         }
 
         [Fact]
+        public void PastedTextBecomesWordsAwayFromTheDesktop()
+        {
+            Open("a=1");
+            Platform.CurrentPlatformType = Platform.PlatformType.WindowsStore;
+            Clipboard.SetText("Haus\thouse\r\nHund\tdog\tpet");
+
+            Doc.CommandPaste.Execute(null);
+            Assert.Equal(new[] { "a=1", "Haus=house", "Hund=dog=pet" }, DocWords());
+        }
+
+        [Fact]
         public void OneColumnIsCopiedAndPastedAsLines()
         {
             Open("a=1=x", "b=2=y");

@@ -1710,7 +1710,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
                                 int endPosOfRow = text.IndexOfAny(lineSplitter, pos);
                                 if (endPosOfRow < 0)
                                 {
-                                    endPosOfRow = text.Length - 1;
+                                    endPosOfRow = text.Length;
                                     lastFound = true;
 
                                     if (endPosOfRow < pos)
