@@ -841,7 +841,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
 
                 if (!string.IsNullOrEmpty(Document.Comment))
                 {
-                    strBld.AppendLine(string.Format(T.SharePropertyDescriptionLine1Author, Document.Comment));
+                    strBld.AppendLine(Document.Comment);
                 }
 
                 return strBld.ToString();
