@@ -63,6 +63,19 @@ namespace Vokabel.Tests.Services
             Assert.Single(opener.Opened);
         }
 
+        [Fact]
+        public void FailedBookDownloadCannotBeOpened()
+        {
+            Init();
+            OpenExampleViewModel examples = new OpenExampleViewModel();
+
+            // The stand-in has no book with this id and answers 404.
+            examples.SelectedFile = new ViewFileData { VokabelBookID = Guid.NewGuid() };
+            Assert.True(WaitFor(() => examples.FetchingFileState != OpenExampleViewModel.FetchingFileStateEnum.FetchingFile));
+            Assert.Null(examples.DownloadedBook);
+            Assert.False(examples.CommandOpen.CanExecute(null));
+        }
+
         static SoftwareVersionChecker CheckForUpdate()
         {
             SoftwareVersionChecker checker = new SoftwareVersionChecker();

@@ -582,6 +582,8 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.OpenExample
             }
             catch (Exception )
             {                   
+                // A failed download leaves no book, so nothing is shown, cached or opened.
+                newBook = null;
             }
 
             // A newer selection or a closing window has cancelled this request and now owns
@@ -595,6 +597,14 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.OpenExample
             // Finish
 
             _CancelObject = null;
+
+            if (newBook == null)
+            {
+                FetchingFileState = FetchingFileStateEnum.FetchingFileNoSelected;
+
+                return;
+            }
+
             DownloadedBook = newBook;
 
             // Update view
