@@ -341,7 +341,11 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.OpenExample
             // For an unknown code, the header from the server is shown unchanged.
             if( language == null)
             {
-                System.Diagnostics.Debugger.Break();
+                if (System.Diagnostics.Debugger.IsAttached)
+                {
+                    System.Diagnostics.Debugger.Break();
+                }
+
                 return header;
             }
 
