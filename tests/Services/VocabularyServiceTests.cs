@@ -74,6 +74,8 @@ namespace Vokabel.Tests.Services
             Assert.True(WaitFor(() => examples.FetchingFileState != OpenExampleViewModel.FetchingFileStateEnum.FetchingFile));
             Assert.Null(examples.DownloadedBook);
             Assert.False(examples.CommandOpen.CanExecute(null));
+            // The word list, empty from the start, says so.
+            Assert.Equal(Strings.Instance.GetString(StringId.BookNoWordsFoundCount), examples.WordListCountText.Text);
         }
 
         static SoftwareVersionChecker CheckForUpdate()
