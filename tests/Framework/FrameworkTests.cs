@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using com.minera.Mvvm.Common;
 using com.minera.Mvvm.Interfaces;
@@ -122,6 +123,21 @@ namespace Vokabel.Tests.Framework
             return new TestFileReference(path);
         }
 
+        /// <summary>
+        /// A file whose name is found only when the test says so.
+        /// </summary>
+        class SlowFile : IFileReference
+        {
+            public readonly TaskCompletionSource<bool> Found = new TaskCompletionSource<bool>();
+            public string UserFriendlyFileName => "slow.gls";
+            public string FullPathAndFileName => "slow.gls";
+            public DateTime? LatestChangedTime => null;
+            public Task<bool> UpdateLatestChangedTimeAsync() => Task.FromResult(false);
+            public Task<bool> UpdateFileNameAsync() => Found.Task;
+            public bool UpdateLatestChangedTimeSync() => false;
+            public bool UpdateFileNameSync() => false;
+        }
+
         [Fact]
         public void ListsRecentFilesInOrderAndFillsTenItems()
         {
@@ -163,6 +179,39 @@ namespace Vokabel.Tests.Framework
             resolver.Roaming.ClearRecentFiles();
             Assert.False(helper.HasRecentFileList);
             Assert.False(helper.HasItem0);
+        }
+
+        [Fact]
+        public void BindingsLearnOfTheListOnceItIsFilled()
+        {
+            TestSettingsResolver resolver = TestHost.Init();
+            resolver.Roaming.AddMostRecentFile(NewFile("a.gls"));
+            RecentFileListHelper helper = new RecentFileListHelper(resolver, 10, new Opener());
+            bool shown = false;
+            helper.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(helper.HasRecentFileList)) shown = helper.HasRecentFileList; };
+
+            helper.StartListenOnChanges();
+
+            Assert.True(shown);
+        }
+
+        [Fact]
+        public void ARefreshOvertakenWhileWaitingAddsNothing()
+        {
+            // The waiting refresh resumes at once when its file name is found.
+            SynchronizationContext.SetSynchronizationContext(null);
+            TestSettingsResolver resolver = TestHost.Init();
+            SlowFile slow = new SlowFile();
+            resolver.Roaming.AddMostRecentFile(slow);
+            RecentFileListHelper helper = new RecentFileListHelper(resolver, 10, new Opener());
+
+            resolver.Roaming.Recent.Clear();
+            resolver.Roaming.AddMostRecentFile(NewFile("kept.gls"));
+            helper.StartListenOnChanges();
+            slow.Found.SetResult(true);
+
+            Assert.Equal("kept.gls", Assert.Single(helper.RecentFiles).FileName);
+            Assert.False(helper.HasItem1);
         }
     }
 

@@ -134,8 +134,7 @@ namespace com.minera.Mvvm.Utilities.RecentFile
 
             // Generation counter. Each refresh takes a new value, and an older refresh stops
             // looping once a newer one has started. Example: refresh A runs with 3 and is
-            // awaiting; refresh B sets 4; A adds at most its current item and then leaves the
-            // loop.
+            // awaiting; refresh B sets 4; A drops its current item and then leaves the loop.
             _UpdateRecentFileListCounter++;
             int counterValues = _UpdateRecentFileListCounter;
 
@@ -143,7 +142,7 @@ namespace com.minera.Mvvm.Utilities.RecentFile
             {
                 // Files whose name cannot be updated are skipped. On desktop later files move up.
                 // Elsewhere the slot keeps the placeholder.
-                if (await recentFileList[i].UpdateFileNameAsync())
+                if (await recentFileList[i].UpdateFileNameAsync() && counterValues == _UpdateRecentFileListCounter)
                 {
                     OpenRecentFileItem newItem = new OpenRecentFileItem(recentFileList[i], Target);
 
@@ -157,6 +156,9 @@ namespace com.minera.Mvvm.Utilities.RecentFile
                     }
                 }
             }
+
+            // The flag was set while the list was still being filled, so bindings read it again.
+            RaisePropertyChanged(() => HasRecentFileList);
 
             // Only the first ten entries get a slot. Off desktop, placeholders fill slots too, so
             // HasItemN is true for them.
