@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using com.minera.Mvvm.Common;
 using com.minera.Mvvm.Interfaces;
 using com.minera.Mvvm.Services.File;
+using com.minera.Mvvm.Utilities.Json;
 using com.minera.Mvvm.Utilities.RecentFile;
 using com.minera.Mvvm.Utilities.Uri;
 using Vokabel.Tests.Support;
@@ -101,6 +102,22 @@ namespace Vokabel.Tests.Framework
 
             Assert.Equal("http://host.example/a/?q=a%20b%26c%3Dd%2F%C3%A9", builder.FormattedUri);
             Assert.Equal("http://host.example/a/", new UriQueryBuilder("http://host.example/a/").FormattedUri);
+        }
+    }
+
+    public class HttpHelperTests
+    {
+        [Fact]
+        public async Task ASharedCancelSourceOutlivesItsFinishedDownloads()
+        {
+            ServiceTestHost.Init();
+            UriQueryBuilder locator = new UriQueryBuilder("http://www.vocabulary-services.example/services/servicelocator/vokabel/services");
+            CancellationTokenSource cancel = new CancellationTokenSource();
+
+            await HttpHelper.DownloadStringAsync(locator, cancel);
+            await HttpHelper.DownloadStringAsync(locator, cancel);
+
+            cancel.Cancel();
         }
     }
 

@@ -18,15 +18,21 @@ namespace com.minera.Mvvm.Utilities.Json
 
             using (HttpClient client = new HttpClient())
             {
+                CancellationTokenRegistration cancelRegistration = new CancellationTokenRegistration();
+
                 if (cancelHandler != null)
                 {
-                    // Cancelling the source aborts the pending requests of this client only.
-                    cancelHandler.Token.Register(client.CancelPendingRequests);
+                    // Cancelling the source aborts the pending requests of this client only, and
+                    // only until the download ends.
+                    cancelRegistration = cancelHandler.Token.Register(client.CancelPendingRequests);
                 }
 
-                string downloadString = await client.GetStringAsync(dest);
+                using (cancelRegistration)
+                {
+                    string downloadString = await client.GetStringAsync(dest);
 
-                return downloadString;
+                    return downloadString;
+                }
             }
         }
 
