@@ -107,7 +107,11 @@ namespace com.minera.Mvvm.Utilities.Json
             }
 
             // Stops in an attached debugger before the exception is thrown.
-            System.Diagnostics.Debugger.Break();
+            if (System.Diagnostics.Debugger.IsAttached)
+            {
+                System.Diagnostics.Debugger.Break();
+            }
+
             throw new Exception("Missing [DataContract] for " + attributeHolder.ToString());
         }
     }
