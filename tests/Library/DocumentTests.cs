@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Text;
+using System.Threading.Tasks;
 using com.minera.Mvvm.Misc;
 using com.minera.Mvvm.Services.Dialog;
 using com.minera.Mvvm.Services.File;
@@ -47,6 +49,31 @@ namespace Vokabel.Tests.Library
             Assert.Equal("animals.gls - Vokabel", Doc.WindowTitle);
             Assert.Same(file, Settings.Roaming.Recent[0]);
             Assert.False(Doc.IsDocumentDirty);
+        }
+
+        /// <summary>
+        /// A book file whose change time cannot be had.
+        /// </summary>
+        class FileWithoutChangeTime : IFileReference
+        {
+            readonly TestFileReference Book;
+            public FileWithoutChangeTime(TestFileReference book) { Book = book; }
+            public string UserFriendlyFileName => Book.UserFriendlyFileName;
+            public string FullPathAndFileName => Book.FullPathAndFileName;
+            public DateTime? LatestChangedTime => null;
+            public Task<bool> UpdateLatestChangedTimeAsync() => Task.FromResult(false);
+            public Task<bool> UpdateFileNameAsync() => Book.UpdateFileNameAsync();
+            public bool UpdateLatestChangedTimeSync() => false;
+            public bool UpdateFileNameSync() => Book.UpdateFileNameSync();
+        }
+
+        [Fact]
+        public void OpenFailingAfterTheReadEndsBusyAndReportsTheError()
+        {
+            Doc.OpenFile(new FileWithoutChangeTime(BookFile("animals.gls", "Haus=house")));
+
+            Assert.False(Doc.IsBusy);
+            Assert.Single(Dialogs.Messages);
         }
 
         [Theory]

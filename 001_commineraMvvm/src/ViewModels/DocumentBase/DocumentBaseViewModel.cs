@@ -702,7 +702,7 @@ namespace com.minera.Mvvm.ViewModels.DocumentBase
             {
                 // A cancelled read ends quietly with false. Busy mode was already ended by the
                 // cancel command, so no error is reported.
-                if (!getDataTask.IsCanceled && getDataTask.IsFaulted)
+                if (!getDataTask.IsCanceled)
                 {
                     this.EndBusyMode();
                     OnReadError(filereference, e);
