@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.IO.Compression;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using com.minera.Mvvm.Common;
@@ -9,6 +11,7 @@ using com.minera.Mvvm.Utilities.Json;
 using com.minera.Mvvm.Utilities.RecentFile;
 using com.minera.Mvvm.Utilities.Uri;
 using Vokabel.Tests.Support;
+using VokabelLibrary.Utilities;
 using Xunit;
 
 namespace Vokabel.Tests.Framework
@@ -229,6 +232,50 @@ namespace Vokabel.Tests.Framework
 
             Assert.Equal("kept.gls", Assert.Single(helper.RecentFiles).FileName);
             Assert.False(helper.HasItem1);
+        }
+    }
+
+    public class QuizSummaryHistoryManagerTests : IDisposable
+    {
+        readonly string Folder = Directory.CreateTempSubdirectory("history").FullName;
+        readonly string DataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+        readonly string ConfigHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+
+        public QuizSummaryHistoryManagerTests()
+        {
+            // The local and the roaming application data folders.
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(Folder, "local")).FullName);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateDirectory(Path.Combine(Folder, "roaming")).FullName);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataHome);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", ConfigHome);
+            Directory.Delete(Folder, true);
+        }
+
+        static void WriteHistory(Environment.SpecialFolder folder, string json)
+        {
+            string path = Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(folder), "Sample Studio\\Vokabel 3")).FullName;
+            using (GZipStream zip = new GZipStream(File.Create(Path.Combine(path, "resulthistory.dat")), CompressionMode.Compress))
+            {
+                byte[] data = Encoding.UTF8.GetBytes(json);
+                zip.Write(data, 0, data.Length);
+            }
+        }
+
+        [Fact]
+        public void ADamagedCopyCountsAsEmpty()
+        {
+            WriteHistory(Environment.SpecialFolder.LocalApplicationData, "{\"Data\":[{\"E\":5,");
+            WriteHistory(Environment.SpecialFolder.ApplicationData, "{\"Data\":[{\"E\":5,\"R\":3}]}");
+            QuizSummaryHistoryManager manager = new QuizSummaryHistoryManager();
+
+            manager.Read();
+
+            Assert.True(ServiceTestHost.WaitFor(() => manager.History.Data.Count == 1));
+            Assert.Equal(3, manager.History.Data[0].Result);
         }
     }
 

@@ -76,7 +76,13 @@ namespace VokabelLibrary.Utilities
 
             if (stringLocal != null)
             {
-                localHistory = Newtonsoft.Json.JsonConvert.DeserializeObject<HistoryData>(stringLocal);
+                try
+                {
+                    localHistory = Newtonsoft.Json.JsonConvert.DeserializeObject<HistoryData>(stringLocal);
+                }
+                catch (JsonException)
+                {
+                }
             }
 
             // Read roaming history file
@@ -90,7 +96,13 @@ namespace VokabelLibrary.Utilities
 
             if (stringRoaming != null)
             {
-                roamingHistory = Newtonsoft.Json.JsonConvert.DeserializeObject<HistoryData>(stringRoaming);
+                try
+                {
+                    roamingHistory = Newtonsoft.Json.JsonConvert.DeserializeObject<HistoryData>(stringRoaming);
+                }
+                catch (JsonException)
+                {
+                }
             }
 
             // If they are not the same, we have to merge them.
