@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace VokabelLibrary.Utilities
@@ -17,6 +18,7 @@ namespace VokabelLibrary.Utilities
 
         const String HistoryFileName = "resulthistory.dat";
         bool IsBusy = false;
+        readonly SemaphoreSlim SaveLock = new SemaphoreSlim(1);
 
         const string SubFolderPath = "Sample Studio\\Vokabel 3";
 
@@ -182,10 +184,11 @@ namespace VokabelLibrary.Utilities
 
         /// <summary>
         /// Creates the subfolder if needed; any I/O failure is swallowed, so a failed save leaves
-        /// the previous file in place.
+        /// the previous file in place. Saves write one at a time, in the order they were started.
         /// </summary>
         async Task SaveFile(string path, byte[] content)
         {
+            await SaveLock.WaitAsync();
             try
             {
                 await Task.Run(() =>
@@ -198,6 +201,10 @@ namespace VokabelLibrary.Utilities
             }
             catch(Exception)
             {
+            }
+            finally
+            {
+                SaveLock.Release();
             }
         }
 
