@@ -110,17 +110,20 @@ namespace com.minera.Mvvm.Wpf.Services.Settings
         public void RemoveRecentFile(IFileReference fileref)
         {
             List<IFileReference> list = new List<IFileReference>(GetMostRecentFiles());
+            bool removed = false;
 
             for (int i = list.Count - 1; i >= 0; i--)
                 if (((FileReference)list[i]).Filename.Equals(((FileReference)fileref).Filename))
                 {
                     list.RemoveAt(i);
-                    // The event is raised once for every matching entry removed, and before the
-                    // shortened list is saved.
-                    RaiseRecentFilesChangedEvent();
+                    removed = true;
                 }
 
             SaveMru(list);
+
+            // The event is raised once, after the shortened list is saved.
+            if (removed)
+                RaiseRecentFilesChangedEvent();
         }
 
         public void RemoveRecentFileAt(int pos)
@@ -128,13 +131,17 @@ namespace com.minera.Mvvm.Wpf.Services.Settings
             List<IFileReference> list = new List<IFileReference>(GetMostRecentFiles());
 
             // Out-of-range positions leave the list unchanged, but it is still written back.
-            if (list.Count > pos)
+            bool removed = list.Count > pos;
+            if (removed)
             {
                 list.RemoveAt(pos);
-                RaiseRecentFilesChangedEvent();
             }
 
             SaveMru(list);
+
+            // Raised after the shortened list is saved, so listeners read the new list.
+            if (removed)
+                RaiseRecentFilesChangedEvent();
         }
 
         public void ClearRecentFiles()
