@@ -18,10 +18,10 @@ namespace com.minera.Mvvm.Wpf.Services.Settings
 
         public override object this[string keyname]
         {
-            get { return OpenKey().GetValue(keyname); }
+            get { using (Microsoft.Win32.RegistryKey key = OpenKey()) { return key.GetValue(keyname); } }
             set
             {
-                Microsoft.Win32.RegistryKey key = OpenKey();
+                using Microsoft.Win32.RegistryKey key = OpenKey();
                 if (value is Enum)
                 {
                     // Registry values cannot hold enums directly, so an enum is stored as its
