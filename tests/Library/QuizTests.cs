@@ -1,6 +1,8 @@
 using System.Linq;
+using System.Threading.Tasks;
 using com.minera.Mvvm.Common;
 using com.minera.Mvvm.Interfaces;
+using com.minera.Mvvm.Services.Dialog;
 using com.minera.Mvvm.Services.Media;
 using com.minera.Mvvm.Utilities;
 using com.minera.Mvvm.Vokabel.Library;
@@ -56,6 +58,18 @@ namespace Vokabel.Tests.Library
             {
                 letter.IsFadedOut = true;
             }
+        }
+
+        /// <summary>
+        /// Keeps each OK dialog open until the learner closes it.
+        /// </summary>
+        class OpenOkDialogs : TestDialogManager, IDialogManager
+        {
+            readonly TaskCompletionSource<DialogManagerButton> Shown = new TaskCompletionSource<DialogManagerButton>();
+
+            public new Task<DialogManagerButton> OpenOKDialogAsync(string title, string message, string okText, DialogManagerImage image) => Shown.Task;
+
+            public void Close() => Shown.SetResult(DialogManagerButton.OK);
         }
 
         QuizResultViewModel AssertResult(int right, int wrong)
@@ -147,6 +161,23 @@ namespace Vokabel.Tests.Library
 
             Assert.Contains("dog", Dialogs.Messages.Single());
             AssertResult(1, 1);
+        }
+
+        [Fact]
+        public void HangmanIgnoresGuessesWhileAMissIsShown()
+        {
+            Open("Ochse=ox", "Hund=dog");
+            HangManViewModel game = Start<HangManViewModel>(Doc.CommandStartQuizHangman, ViewTypes.Quiz_Hangman);
+            OpenOkDialogs dialogs = new OpenOkDialogs();
+            IoC.Register<IDialogManager>(dialogs);
+
+            game.GuessText = "q";
+            game.CommandGuess.Execute(null);
+            game.GuessText = "o";
+            game.CommandGuess.Execute(null);
+
+            Assert.Equal(new[] { 0, 1 }, new[] { game.TotalRightCount, game.TotalErrorCount });
+            dialogs.Close();
         }
 
         [Fact]

@@ -238,7 +238,8 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.HangMan
             else if (isWrong)
             {
                 // The full answer is shown before the wrong mark, so the learner sees the solution
-                // while AnswerWrong is awaited.
+                // while AnswerWrong is awaited; further guesses are ignored meanwhile.
+                IsFadingOut = true;
                 ShowAllLetters();
                 await AnswerWrong(true);
 
