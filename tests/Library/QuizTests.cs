@@ -223,6 +223,23 @@ namespace Vokabel.Tests.Library
         }
 
         [Fact]
+        public void MultipleChoiceTakesOneAnswerWhileTheFirstIsShown()
+        {
+            Open("Haus=house", "Hund=dog", "Maus=mouse");
+            MultipleChoiceViewModel game = Start<MultipleChoiceViewModel>(Doc.CommandStartQuizMultipleChoice, ViewTypes.Quiz_Alternatives);
+            OpenOkDialogs dialogs = new OpenOkDialogs();
+            IoC.Register<IDialogManager>(dialogs);
+            AnswerAlternative[] buttons = game.GuessCommand;
+            ShowButtons(buttons);
+
+            game.HandleKeyPress((1 + System.Array.FindIndex(buttons, b => b.Tag != "Right")).ToString());
+            game.HandleKeyPress((1 + System.Array.FindIndex(buttons, b => b.Tag == "Right")).ToString());
+
+            Assert.Equal(new[] { 0, 1 }, new[] { game.TotalRightCount, game.TotalErrorCount });
+            dialogs.Close();
+        }
+
+        [Fact]
         public void TheEditorListensOnceAfterTheResultHasBeenShown()
         {
             Open("Haus=house", "Hund=dog");

@@ -246,6 +246,8 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.MultipleChoice
                 return;
             }
 
+            // Further answers are ignored until the next game is dealt.
+            IsFadingOut = true;
             AutoClose = false;
 
             WordUnit w1 = new WordUnit(alternative.Lines, false);
