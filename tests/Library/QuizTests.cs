@@ -7,7 +7,9 @@ using com.minera.Mvvm.Services.Media;
 using com.minera.Mvvm.Utilities;
 using com.minera.Mvvm.Vokabel.Library;
 using com.minera.Mvvm.Vokabel.Library.Models.Settings;
+using com.minera.Mvvm.Vokabel.Library.Models.VokabelCore;
 using com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.Anagram;
+using com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.CaptureTheWord;
 using com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.FlashCard;
 using com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.HangMan;
 using com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.MultipleChoice;
@@ -237,6 +239,25 @@ namespace Vokabel.Tests.Library
 
             Assert.Equal(new[] { 0, 1 }, new[] { game.TotalRightCount, game.TotalErrorCount });
             dialogs.Close();
+        }
+
+        [Fact]
+        public void CaptureTheWordExpectsOnlyAPieceThatIsStillAnAnswer()
+        {
+            Open("Haus=house", "Hund=dog");
+            Quiz quiz = new Quiz(Doc.Document, 1, 0, RequizTypeMode.None, MultipleQuestionShowOrder.Normal, 0, true, QuizOrder.StraightOrder,
+                false, IncludeFlagMode.IncludeFlags, 0, CharacterCheckingMode.All, false, null);
+            CaptureTheWordViewModel game = new CaptureTheWordViewModel(quiz, Doc.ObjectId);
+            foreach (string text in new[] { "dog", "house" })
+            {
+                // The piece "dog" was expected in the turn before.
+                game.MovingData.Add(new CaptureTheWordViewModel.MovingDataInfo
+                    { Text = text, IsExpectedAnswer = text == "dog", MaxXValue = 1000, XVelocity = 100, CreateTime = System.DateTime.UtcNow });
+            }
+
+            game.StartNewTurn();
+
+            Assert.Equal(new[] { false, true }, game.MovingData.Select(m => m.IsExpectedAnswer));
         }
 
         [Fact]

@@ -152,9 +152,9 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.CaptureTheWord
         }
 
         /// <summary>
-        /// Picks, among pieces already moving, the pending answer with the most time left and marks
-        /// it as the expected one. If any qualifies, no new expected answer may be spawned this
-        /// turn.
+        /// Clears the previous turn's expected piece, then picks, among pieces already moving, the
+        /// pending answer with the most time left and marks it as the expected one. If any
+        /// qualifies, no new expected answer may be spawned this turn.
         /// </summary>
         public void StartNewTurn()
         {
@@ -162,6 +162,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.CaptureTheWord
 
             CouldAddExpectedAnswers = true;
             ForbiddenWordToAdd = null;
+            ClearHasMovingPendingAnswer();
 
             MovingDataInfo OldPendingWord = null;
 
