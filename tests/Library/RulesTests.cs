@@ -134,5 +134,14 @@ namespace Vokabel.Tests.Library
             Assert.Contains("missing.gls", Dialogs.Messages.Single());
             Assert.Equal(new[] { "Haus=house" }, DocWords());
         }
+
+        [Fact]
+        public void WritingTellsWhenTheTextDoesNotFit()
+        {
+            UnicodeWriter writer = new UnicodeWriter(new System.IO.MemoryStream(new byte[4]));
+            writer.writeLine("Haus");
+
+            Assert.Throws<System.NotSupportedException>(() => writer.close());
+        }
     }
 }

@@ -37,13 +37,15 @@ namespace com.minera.Mvvm.Vokabel.Library.Models.VokabelCore
         public void close()
         {
             // The Dispose operations may fail for unexpected resons (e.g. if the file has already
-            // been closed). We do not care, since we will close it anyway.
+            // been closed). We do not care, since we will close it anyway. A failure to write the
+            // buffered text (e.g. a full disk) is passed on, since the text is lost; the writer
+            // closes the stream in that case as well.
 
             try
             {
                 mStream.Dispose();
             }
-            catch (Exception)
+            catch (ObjectDisposedException)
             {
 
             }
