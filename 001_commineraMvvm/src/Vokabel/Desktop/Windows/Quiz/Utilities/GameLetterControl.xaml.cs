@@ -138,6 +138,11 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Windows.Quiz.Utilities
 
         private bool SetupIfFinished = false;
 
+        /// <summary>
+        /// The show-letter colour that the XAML gives, taken before any state changes the animation.
+        /// </summary>
+        private Color? ShowLetterColor;
+
         private void RunStoryboardShowLetterIfRequested()
         {
             if (!this.SetupIfFinished)
@@ -147,11 +152,14 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Windows.Quiz.Utilities
 
             if (this.State != LetterState.NotAnswered)
             {
-                // Child 1 must be the background ColorAnimation. AnsweredLight keeps the RGB of To
-                // but sets alpha 128; for example, Green FF008000 becomes 80008000. Other answered
-                // states use To as it is, except AnsweredWrong.
+                // Child 1 must be the background ColorAnimation. Each run starts from the XAML
+                // colour. AnsweredLight keeps its RGB but sets alpha 128; for example, Green
+                // FF008000 becomes 80008000. AnsweredWrong swaps red and green, so Green becomes
+                // FF800000. Other answered states use the colour as it is.
                 var anim = (ColorAnimation)StoryboardShowLetter.Children[1];
-                Color c = anim.To.Value;
+                this.ShowLetterColor = this.ShowLetterColor ?? anim.To.Value;
+                Color c = this.ShowLetterColor.Value;
+                anim.To = c;
 
                 if (this.State == LetterState.AnsweredLight)
                 {
@@ -159,7 +167,7 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Windows.Quiz.Utilities
                 }
                 else if (this.State == LetterState.AnsweredWrong)
                 {
-                    anim.To = Color.FromArgb(c.A, c.B, c.G, c.G);
+                    anim.To = Color.FromArgb(c.A, c.G, c.R, c.B);
                 }
 
                 this.StoryboardShowLetter.Begin();
