@@ -269,8 +269,7 @@ namespace com.minera.Mvvm.Vokabel.Library.Models.VokabelCore
 
         /// <summary>
         /// Compares synonym by synonym, ordinally and ignoring case. A unit with more synonyms that
-        /// shares all earlier ones sorts after the shorter one; in the reverse case the loop ends
-        /// and 0 is returned, so {"a"} and {"a","b"} compare unequal one way and equal the other.
+        /// shares all earlier ones sorts after the shorter one, so {"a"} sorts before {"a","b"}.
         /// </summary>
         public int CompareTo(WordUnit other)
         {
@@ -288,7 +287,7 @@ namespace com.minera.Mvvm.Vokabel.Library.Models.VokabelCore
                 }
             }
 
-            return 0;
+            return this.Words.Length.CompareTo(other.Words.Length);
         }
 
         internal int GetHashCode(bool ignoreFlag)
