@@ -14,10 +14,10 @@ namespace com.minera.Mvvm.Vokabel.Library.Utilities
             // A space at the very first or last position is never chosen as the split point.
             for (int i = mid, j = mid; i >= 1 || j < s.Length - 1; i--, j++)
             {
-                if (i >= 1 && s[i] == ' ')
+                if (i >= 1 && i < s.Length - 1 && s[i] == ' ')
                     return new string[] { s.Substring(0, i), s.Substring(i + 1) };
 
-                if (j >= 1 && s[j] == ' ')
+                if (j < s.Length - 1 && s[j] == ' ')
                     return new string[] { s.Substring(0, j), s.Substring(j + 1) };
             }
             return null;
