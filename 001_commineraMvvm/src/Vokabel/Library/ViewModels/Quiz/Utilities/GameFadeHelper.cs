@@ -67,9 +67,8 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.Utilities
             }
             else if (q < 6)
             {
-                // When maxLength is 0 or 1, half is 0 and the division gives Infinity or NaN
-                // ratios.
-                int half = maxLength / 2;
+                // half is at least 1, so a single letter gets no NaN ratio.
+                int half = Math.Max(maxLength / 2, 1);
 
                 for (int i = 0; i < lines.Count; i++)
                 {
@@ -78,8 +77,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.Utilities
                     for (int j = 0; j < gameLine.Letters.Count; j++)
                     {
                         // The distance from the middle of this line is divided by half of the
-                        // longest line. The result is then divided by half again at the
-                        // assignment.
+                        // longest line.
                         double diff = (double)Math.Abs(j - (gameLine.Letters.Count/2)) / (double)half;
 
                         if(q == 5)
@@ -87,7 +85,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.Utilities
                             diff = 1.0 - diff;
                         }
 
-                        gameLine.Letters[j].FadeRatio = diff /(double)half;
+                        gameLine.Letters[j].FadeRatio = diff;
                     }
                 }
             }
