@@ -39,8 +39,8 @@ namespace com.minera.Mvvm.Vokabel.Library.Models.VokabelCore
         }
 
         /// <summary>
-        /// Any read error is reported as null, the same as end of stream, so callers cannot tell
-        /// them apart.
+        /// Returns null at the end of the stream. A read error is passed on, so it is not taken for
+        /// the end of the stream.
         /// </summary>
         public string ReadLine()
         {
@@ -50,7 +50,7 @@ namespace com.minera.Mvvm.Vokabel.Library.Models.VokabelCore
             }
             catch (Exception)
             {
-                return null;
+                throw;
             }
         }
 
