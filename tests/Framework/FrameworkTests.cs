@@ -146,16 +146,11 @@ namespace Vokabel.Tests.Framework
         /// <summary>
         /// A file whose name is found only when the test says so.
         /// </summary>
-        class SlowFile : IFileReference
+        class SlowFile : TestFileReference
         {
             public readonly TaskCompletionSource<bool> Found = new TaskCompletionSource<bool>();
-            public string UserFriendlyFileName => "slow.gls";
-            public string FullPathAndFileName => "slow.gls";
-            public DateTime? LatestChangedTime => null;
-            public Task<bool> UpdateLatestChangedTimeAsync() => Task.FromResult(false);
-            public Task<bool> UpdateFileNameAsync() => Found.Task;
-            public bool UpdateLatestChangedTimeSync() => false;
-            public bool UpdateFileNameSync() => false;
+            public SlowFile() : base("slow.gls") { }
+            public override Task<bool> UpdateFileNameAsync() => Found.Task;
         }
 
         [Fact]

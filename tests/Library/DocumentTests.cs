@@ -1,7 +1,5 @@
-using System;
 using System.IO;
 using System.Text;
-using System.Threading.Tasks;
 using com.minera.Mvvm.Misc;
 using com.minera.Mvvm.Services.Dialog;
 using com.minera.Mvvm.Services.File;
@@ -54,17 +52,10 @@ namespace Vokabel.Tests.Library
         /// <summary>
         /// A book file whose change time cannot be had.
         /// </summary>
-        class FileWithoutChangeTime : IFileReference
+        class FileWithoutChangeTime : TestFileReference
         {
-            readonly TestFileReference Book;
-            public FileWithoutChangeTime(TestFileReference book) { Book = book; }
-            public string UserFriendlyFileName => Book.UserFriendlyFileName;
-            public string FullPathAndFileName => Book.FullPathAndFileName;
-            public DateTime? LatestChangedTime => null;
-            public Task<bool> UpdateLatestChangedTimeAsync() => Task.FromResult(false);
-            public Task<bool> UpdateFileNameAsync() => Book.UpdateFileNameAsync();
-            public bool UpdateLatestChangedTimeSync() => false;
-            public bool UpdateFileNameSync() => Book.UpdateFileNameSync();
+            public FileWithoutChangeTime(TestFileReference book) : base(book.FullPathAndFileName) { }
+            public override bool UpdateLatestChangedTimeSync() => false;
         }
 
         [Fact]

@@ -85,9 +85,9 @@ namespace Vokabel.Tests.Support
         public DateTime? LatestChangedTime { get; private set; }
 
         public Task<bool> UpdateLatestChangedTimeAsync() => Task.FromResult(UpdateLatestChangedTimeSync());
-        public Task<bool> UpdateFileNameAsync() => Task.FromResult(UpdateFileNameSync());
+        public virtual Task<bool> UpdateFileNameAsync() => Task.FromResult(UpdateFileNameSync());
 
-        public bool UpdateLatestChangedTimeSync()
+        public virtual bool UpdateLatestChangedTimeSync()
         {
             LatestChangedTime = File.Exists(FullPathAndFileName) ? File.GetLastWriteTimeUtc(FullPathAndFileName) : (DateTime?)null;
             return LatestChangedTime.HasValue;
