@@ -1273,17 +1273,17 @@ namespace com.minera.Mvvm.Vokabel.Library.Models.VokabelCore
                     }
 
                     // flaged?
-                    bool f2 = false;
+                    bool flagged = false;
                     // Old 1.x files mark a star with a leading '!'. The mark is stripped and the
                     // rest is trimmed again, so "! Haus" becomes "Haus" with the flag set.
                     if (oldFlagMark && line.Length > 0 && line[0] == '!')
                     {
-                        f2 = true;
+                        flagged = true;
                         line = line.Substring(1).Trim();
                     }
 
                     word[l] = line;
-                    flag[l] = f2;
+                    flag[l] = flagged;
                 }
 
                 if (readComments)
@@ -1579,23 +1579,23 @@ namespace com.minera.Mvvm.Vokabel.Library.Models.VokabelCore
 
             // Splits on spaces and drops empty parts, so repeated spaces do not give empty search
             // terms.
-            var strings1 = text.Split(" ".ToArray());
-            List<string> temp = new List<string>();
-            for (int i = 0; i < strings1.Length; i++)
+            var parts = text.Split(" ".ToArray());
+            List<string> terms = new List<string>();
+            for (int i = 0; i < parts.Length; i++)
             {
-                if (strings1[i].Length > 0)
+                if (parts[i].Length > 0)
                 {
-                    temp.Add(strings1[i]);
+                    terms.Add(parts[i]);
                 }
             }
 
-            if (temp.Count <= 0)
+            if (terms.Count <= 0)
                 return -1;
 
             if (Words.Count == 0)
                 return -1;
 
-            string[] strings = temp.ToArray();
+            string[] strings = terms.ToArray();
 
             // Search starts after startPos and wraps to 0. When startPos is a valid index, the
             // word at startPos is checked last and never matched, and on a full cycle with no
