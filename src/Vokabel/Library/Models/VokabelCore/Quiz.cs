@@ -27,9 +27,9 @@ namespace com.minera.Mvvm.Vokabel.Library.Models.VokabelCore
                 }
             }
 
-            public WordStatus(int bookStatus)
+            public WordStatus(int bookPosition)
             {
-                BookPosition = bookStatus;
+                BookPosition = bookPosition;
             }
 
             /// <summary>
@@ -649,13 +649,13 @@ namespace com.minera.Mvvm.Vokabel.Library.Models.VokabelCore
 
                 for (int j = 0; j < wu.Words.Length; j++)
                 {
-                    string tmpa = wu.Words[j];
+                    string enteredSynonym = wu.Words[j];
 
                     bool foundInRest = false;
 
                     for (int k = 0; k < answers; k++)
                     {
-                        if (this.compareStrings(word.Words[LanguageAnswer].Words[k], tmpa))
+                        if (this.compareStrings(word.Words[LanguageAnswer].Words[k], enteredSynonym))
                         {
                             this.mCurrentSynonymResult[k] = true;
                             foundInRest = true;
