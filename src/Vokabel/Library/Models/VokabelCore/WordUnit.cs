@@ -145,8 +145,7 @@ namespace com.minera.Mvvm.Vokabel.Library.Models.VokabelCore
                 }
             }
 
-            string[] array = al.ToArray();
-            return array;
+            return al.ToArray();
         }
 
         /// <summary>
