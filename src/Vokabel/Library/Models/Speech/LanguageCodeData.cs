@@ -38,11 +38,11 @@ namespace com.minera.Mvvm.Vokabel.Library.Models.Speech
             List<LanguageCodeData> returnValue = new List<LanguageCodeData>();
             try
             {
-                // Example for a = "en,English;en-GB,English (United Kingdom);en-US,English (United States)"
-                string a = Strings.Instance.LanguageCodes;
+                // Example for languageCodes = "en,English;en-GB,English (United Kingdom);en-US,English (United States)"
+                string languageCodes = Strings.Instance.LanguageCodes;
                 // Entries are separated by ';' and code from name by the first ',', so names may
                 // contain commas; entries with no comma are skipped.
-                foreach (string s in a.Split(";".ToArray()))
+                foreach (string s in languageCodes.Split(";".ToArray()))
                 {
                     string[] codes = s.Split(",".ToArray(), 2);
                     if (codes.Length == 2)
