@@ -26,28 +26,28 @@ namespace com.minera.Mvvm.Vokabel.Library.Utilities
         /// </summary>
         public static List<Type> GetKnownTypes()
         {
-            List<Type> namesToSerialize = new List<Type>();
-            namesToSerialize.Add(typeof(SharedObjects));
+            List<Type> knownTypes = new List<Type>();
+            knownTypes.Add(typeof(SharedObjects));
 
-            namesToSerialize.Add(typeof(VokabelDocumentViewModel));
+            knownTypes.Add(typeof(VokabelDocumentViewModel));
 
             // IFileReference is an interface, so it is listed because saved values are held
             // through that interface type.
-            namesToSerialize.Add(typeof(IFileReference));
+            knownTypes.Add(typeof(IFileReference));
 
-            namesToSerialize.Add(typeof(FileActionViewModel));
+            knownTypes.Add(typeof(FileActionViewModel));
 
-            namesToSerialize.Add(typeof(NormalQuizViewModel));
-            namesToSerialize.Add(typeof(FlashCardViewModel));
-            namesToSerialize.Add(typeof(HangManViewModel));
-            namesToSerialize.Add(typeof(AnagramViewModel));
-            namesToSerialize.Add(typeof(MultipleChoiceViewModel));
-            namesToSerialize.Add(typeof(QuizResultViewModel));
+            knownTypes.Add(typeof(NormalQuizViewModel));
+            knownTypes.Add(typeof(FlashCardViewModel));
+            knownTypes.Add(typeof(HangManViewModel));
+            knownTypes.Add(typeof(AnagramViewModel));
+            knownTypes.Add(typeof(MultipleChoiceViewModel));
+            knownTypes.Add(typeof(QuizResultViewModel));
 
-            namesToSerialize.Add(typeof(ImportViewModel));
-            namesToSerialize.Add(typeof(OpenExampleViewModel));
+            knownTypes.Add(typeof(ImportViewModel));
+            knownTypes.Add(typeof(OpenExampleViewModel));
 
-            return namesToSerialize;
+            return knownTypes;
         }
     }
 
