@@ -44,14 +44,7 @@ namespace com.minera.Mvvm.Vokabel.Library.Models.VokabelCore
         /// </summary>
         public string ReadLine()
         {
-            try
-            {
-                return Reader.ReadLine();
-            }
-            catch (Exception)
-            {
-                throw;
-            }
+            return Reader.ReadLine();
         }
 
         public string getEncoding()
