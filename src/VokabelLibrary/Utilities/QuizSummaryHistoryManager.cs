@@ -138,7 +138,7 @@ namespace VokabelLibrary.Utilities
 
         /// <summary>
         /// Joins both lists newest first; entries with equal ticks count as one event, and of those
-        /// the one with the lowest result stays.
+        /// the one with the highest result stays.
         /// </summary>
         HistoryData Merge(HistoryData localHistory, HistoryData roamingHistory)
         {
@@ -150,8 +150,8 @@ namespace VokabelLibrary.Utilities
             long lastEventTicks = -1;
 
             // Walking backwards keeps indices valid during removal; with equal ticks sorted by
-            // ascending result, the first kept from the end is the highest, then later equal
-            // ones... rather each removed one has the same ticks as a later kept entry.
+            // ascending result, the first met from the end is the highest and is kept, and the
+            // entries before it with the same ticks are removed.
             for (int i = retVal.Count - 1; i >= 0; i--)
             {
                 if (retVal[i].EventTicks == lastEventTicks)
