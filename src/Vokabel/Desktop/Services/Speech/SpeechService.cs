@@ -12,25 +12,25 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Services.Speech
     {
         public List<SpeechData> GetInstalledVoices()
         {
-            List<SpeechData> ol = new List<SpeechData>();
+            List<SpeechData> voices = new List<SpeechData>();
 
             // A separate short-lived synthesizer only lists voices; disabled ones are left out,
             // the rest sorted by SpeechData.
             using (SpeechSynthesizer speaker = new SpeechSynthesizer())
             {
-                foreach (InstalledVoice o in speaker.GetInstalledVoices())
+                foreach (InstalledVoice voice in speaker.GetInstalledVoices())
                 {
-                    if (o.Enabled)
+                    if (voice.Enabled)
                     {
-                        ol.Add(new SpeechData(o.VoiceInfo.Id, o.VoiceInfo.Name, o.VoiceInfo.Gender == VoiceGender.Male, 
-                            o.VoiceInfo.Description, o.VoiceInfo.Culture.ToString()));
+                        voices.Add(new SpeechData(voice.VoiceInfo.Id, voice.VoiceInfo.Name, voice.VoiceInfo.Gender == VoiceGender.Male, 
+                            voice.VoiceInfo.Description, voice.VoiceInfo.Culture.ToString()));
                     }
                 }
             }
 
-            ol.Sort();
+            voices.Sort();
 
-            return ol;
+            return voices;
         }
 
         private SpeechSynthesizer Speaker = new SpeechSynthesizer();
@@ -60,11 +60,11 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Services.Speech
         {
             // Matched by Id but selected by Name, which SelectVoice takes. With no enabled match
             // the current voice stays and false is returned.
-            foreach (InstalledVoice o in Speaker.GetInstalledVoices())
+            foreach (InstalledVoice voice in Speaker.GetInstalledVoices())
             {
-                if (o.Enabled && o.VoiceInfo.Id.Equals(id))
+                if (voice.Enabled && voice.VoiceInfo.Id.Equals(id))
                 {
-                    Speaker.SelectVoice(o.VoiceInfo.Name);
+                    Speaker.SelectVoice(voice.VoiceInfo.Name);
 
                     return true;
                 }
