@@ -18,8 +18,8 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Windows.Quiz.Utilities
             new PropertyMetadata("X", OnLetterChanged));
         private static void OnLetterChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			GameLetterControl name = (GameLetterControl)d;
-			name.TextBlockLetter.Text = e.NewValue as string;
+			GameLetterControl control = (GameLetterControl)d;
+			control.TextBlockLetter.Text = e.NewValue as string;
 		}
 		public string Letter
 		{
@@ -32,8 +32,8 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Windows.Quiz.Utilities
             new PropertyMetadata(LetterState.NotAnswered, OnStateChanged));
         private static void OnStateChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            GameLetterControl name = (GameLetterControl)d;
-            name.RunStoryboardShowLetterIfRequested();
+            GameLetterControl control = (GameLetterControl)d;
+            control.RunStoryboardShowLetterIfRequested();
         }
         public LetterState State
         {
@@ -53,17 +53,17 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Windows.Quiz.Utilities
         private bool FadeOutWhenShowLetterIsFinished { get; set; }
         private static void OnShouldFadeOutChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            GameLetterControl name = (GameLetterControl)d;
+            GameLetterControl control = (GameLetterControl)d;
 
             if ((bool)e.NewValue)
             {
-                if(name.ShowLetterIsFinished)
+                if(control.ShowLetterIsFinished)
                 {
-                    name.StoryboardFadeOut.Begin();
+                    control.StoryboardFadeOut.Begin();
                 }
                 else
                 {
-                    name.FadeOutWhenShowLetterIsFinished = true;
+                    control.FadeOutWhenShowLetterIsFinished = true;
                 }
             }
         }
@@ -114,7 +114,7 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Windows.Quiz.Utilities
 
             // State changes before Loaded are ignored. This flag and the call below replay the
             // current State once the storyboards are wired.
-            this.SetupIfFinished = true;
+            this.SetupIsFinished = true;
             this.RunStoryboardShowLetterIfRequested();
 		}
 
@@ -136,7 +136,7 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Windows.Quiz.Utilities
 			HasFadedOut = true;
 		}
 
-        private bool SetupIfFinished = false;
+        private bool SetupIsFinished = false;
 
         /// <summary>
         /// The show-letter colour that the XAML gives, taken before any state changes the animation.
@@ -145,7 +145,7 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Windows.Quiz.Utilities
 
         private void RunStoryboardShowLetterIfRequested()
         {
-            if (!this.SetupIfFinished)
+            if (!this.SetupIsFinished)
             {
                 return;
             }
