@@ -71,16 +71,16 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Windows.Editor
                 String savedSetting = IoC.Resolve<ISettingsTypeResolver>().LocalSettings.ValueAsString(WindowsPositionSaveKey, null);
                 if (savedSetting != null)
                 {
-                    string[] strArray = savedSetting.Split(';');
+                    string[] fields = savedSetting.Split(';');
 
                     // Reads the format written in RibbonWindow_Closing. Fewer than five fields or
                     // a non-numeric field throws, and the catch below leaves the default size and
                     // position from the XAML.
-                    bool isMaxed = strArray[0] == "1";
-                    int width = int.Parse(strArray[1]);
-                    int height = int.Parse(strArray[2]);
-                    int left = int.Parse(strArray[3]);
-                    int top = int.Parse(strArray[4]);
+                    bool isMaxed = fields[0] == "1";
+                    int width = int.Parse(fields[1]);
+                    int height = int.Parse(fields[2]);
+                    int left = int.Parse(fields[3]);
+                    int top = int.Parse(fields[4]);
 
                     // A maximized window keeps its default normal size and position, because only
                     // the flag is applied.
@@ -387,11 +387,11 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Windows.Editor
         /// </summary>
         private void Window_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            VokabelDocumentViewModel w = this.DataContext as VokabelDocumentViewModel;
-            if (w != null)
+            VokabelDocumentViewModel model = this.DataContext as VokabelDocumentViewModel;
+            if (model != null)
             {
-                w.SelectionManager = new ListViewSelectionManager(WordList);
-                w.ScrollIntoView = delegate (Object t)
+                model.SelectionManager = new ListViewSelectionManager(WordList);
+                model.ScrollIntoView = delegate (Object t)
                 {
                     WordList.ScrollIntoView(t);
                 };
