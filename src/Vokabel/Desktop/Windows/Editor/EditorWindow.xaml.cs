@@ -24,8 +24,6 @@ using com.minera.Mvvm.Utilities;
 using com.minera.Mvvm.Services.Settings;
 using com.minera.Mvvm.Vokabel.Library.Resources;
 
-using System.Linq;
-
 namespace com.minera.Mvvm.Vokabel.Desktop.Windows.Editor
 {
     /// <summary>
