@@ -29,7 +29,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
         {
             if (HasFocus)
             {
-                _Parent.Parent.SelectedColumn = 2;
+                _Parent.Parent.SelectedColumn = VokabelDocumentViewModel.ColumnComment;
             }
         }
     }

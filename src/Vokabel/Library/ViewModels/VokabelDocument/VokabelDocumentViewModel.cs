@@ -2713,7 +2713,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
                     if (stopNewPosWordEdit && (pos != Words.Count))
                     {
                         SelectedWordListIndex = Words.Count - 1;
-                        SelectedColumn = 0;
+                        SelectedColumn = ColumnLanguage0Text;
 
                         StartEdit(SelectedWordListIndex);
                     }
@@ -4351,7 +4351,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
 
         private void ExecuteCommandLookUpOnlineSearch0()
         {
-            LookUpOnlineSearch(0);
+            LookUpOnlineSearch(ColumnLanguage0Text);
         }
 
         /// <summary>
@@ -4374,7 +4374,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
 
         private void ExecuteCommandLookUpOnlineSearch1()
         {
-            LookUpOnlineSearch(1);
+            LookUpOnlineSearch(ColumnLanguage1Text);
         }
 
         /// <summary>
@@ -4397,7 +4397,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
 
         private void ExecuteCommandLookUpOnlineSearchComment()
         {
-            LookUpOnlineSearch(2);
+            LookUpOnlineSearch(ColumnComment);
         }
 
         private void LookUpOnlineTranslate(int column)
@@ -4468,7 +4468,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
 
         private void ExecuteCommandLookUpOnlineTranslate0()
         {
-            LookUpOnlineTranslate(0);
+            LookUpOnlineTranslate(ColumnLanguage0Text);
         }
 
         /// <summary>
@@ -4491,7 +4491,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
 
         private void ExecuteCommandLookUpOnlineTranslate1()
         {
-            LookUpOnlineTranslate(1);
+            LookUpOnlineTranslate(ColumnLanguage1Text);
         }
 
         /// <summary>

@@ -85,11 +85,11 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
             {
                 if (Language0)
                 {
-                    _Parent.Parent.SelectedColumn = 0;
+                    _Parent.Parent.SelectedColumn = VokabelDocumentViewModel.ColumnLanguage0Text;
                 }
                 else
                 {
-                    _Parent.Parent.SelectedColumn = 1;
+                    _Parent.Parent.SelectedColumn = VokabelDocumentViewModel.ColumnLanguage1Text;
                 }
             }
         }
