@@ -517,9 +517,9 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
         /// <summary>
         /// True if at least one synonym holds non-whitespace text; an empty list gives false.
         /// </summary>
-        private bool ListHasWord(ObservableCollection<WordTextModel> _Language0Strings)
+        private bool ListHasWord(ObservableCollection<WordTextModel> strings)
         {
-            foreach (WordTextModel wtm in _Language0Strings)
+            foreach (WordTextModel wtm in strings)
             {
                 if (!string.IsNullOrWhiteSpace(wtm.Text))
                 {
