@@ -358,10 +358,10 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
                     throw new Exception("File was changed since last time it was open.");
                 }
 
-                var rt = ReadFile(ActiveFile, true);
-                rt.Wait();
+                var readTask = ReadFile(ActiveFile, true);
+                readTask.Wait();
 
-                if (!rt.Result)
+                if (!readTask.Result)
                 {
                     throw new Exception("Failed to read file on restoring.");
                 }
@@ -2685,7 +2685,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
         private WordViewModel _ActiveWordEdit;
 
         /// <summary>
-        /// pos records the row count before the row's StopEdit runs. If stopping the placeholder's
+        /// rowCountBefore records the row count before the row's StopEdit runs. If stopping the placeholder's
         /// edit added a word, the count changes and editing continues in the new empty placeholder,
         /// so several words can be typed in a row.
         /// </summary>
@@ -2697,9 +2697,9 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
                 {
                     bool stopNewPosWordEdit = _ActiveWordEdit.IsNewWord;
 
-                    int pos = Words.Count;
+                    int rowCountBefore = Words.Count;
 
-                    if (!stopNewPosWordEdit || (pos == Words.Count))
+                    if (!stopNewPosWordEdit || (rowCountBefore == Words.Count))
                     {
                         // Go back to selection mode whilst stopping edit.
                         // This is to make sure that controls that are removed from
@@ -2710,7 +2710,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
 
                     _ActiveWordEdit.StopEdit();
 
-                    if (stopNewPosWordEdit && (pos != Words.Count))
+                    if (stopNewPosWordEdit && (rowCountBefore != Words.Count))
                     {
                         SelectedWordListIndex = Words.Count - 1;
                         SelectedColumn = ColumnLanguage0Text;
@@ -3409,10 +3409,10 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
                 }
             }
 
-            CharacterCheckingMode cc = cSettings.CharacterCheckingModeValue;
+            CharacterCheckingMode characterChecking = cSettings.CharacterCheckingModeValue;
             if (forceCheckAllCharacters)
             {
-                cc = CharacterCheckingMode.All;
+                characterChecking = CharacterCheckingMode.All;
             }
 
             bool checkCase = cSettings.CheckCase;
@@ -3433,7 +3433,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
                 cSettings.SeveralAnswersSettingMode == CorrectionSettings.SeveralAnswersSetting.AllAnswersRequired,
                 flagincludingtype,
                 flagdeletethresold,
-                cc,
+                characterChecking,
                 checkCase,
                 wordToSelectOrder
                 );
@@ -4041,14 +4041,14 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument
         public List<Word> GetLiveTilesWords()
         {
             // Get list of possible words to show as live tile.
-            List<Word> wordToSelectOrder = new List<Word>();
+            List<Word> liveTileWords = new List<Word>();
             var legalWords = from w in Document.Words
                              where w.Words[0].Words.Length != 0 && w.Words[1].Words.Length != 0
                              select w;
-            wordToSelectOrder.AddRange(legalWords);
-            ArrayTools.Shuffle(wordToSelectOrder);
+            liveTileWords.AddRange(legalWords);
+            ArrayTools.Shuffle(liveTileWords);
 
-            return wordToSelectOrder;
+            return liveTileWords;
         }
 
         /// <summary>
