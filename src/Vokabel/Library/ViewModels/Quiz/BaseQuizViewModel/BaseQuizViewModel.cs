@@ -146,9 +146,9 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.BaseQuizViewModel
         /// </summary>
         protected override void OnSerializing(StreamingContext context)
         {
-            ByteDataWriter sw1 = new ByteDataWriter();
-            QuizManager.serialize(sw1);
-            this._QuizData = sw1.Data;
+            ByteDataWriter writer = new ByteDataWriter();
+            QuizManager.serialize(writer);
+            this._QuizData = writer.Data;
 
             base.OnSerializing(context);
         }
@@ -429,23 +429,23 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.BaseQuizViewModel
         {
             get
             {
-                string r = "";
+                string requizStatus = "";
 
                 if (CurrentQuizType == QuizMode.RunningRequiz)
                 {
                     // A negative requiz count means there is no limit, so no total is shown.
                     if (QuizManager.RequizCount < 0)
                     {
-                        r = String.Format(T.Quiz_Status_Progress_Requiz_Infinite, CurrentRequiz);
+                        requizStatus = String.Format(T.Quiz_Status_Progress_Requiz_Infinite, CurrentRequiz);
                     }
                     else
                     {
-                        r = String.Format(T.Quiz_Status_Progress_Requiz, CurrentRequiz, QuizManager.RequizCount);
+                        requizStatus = String.Format(T.Quiz_Status_Progress_Requiz, CurrentRequiz, QuizManager.RequizCount);
                     }
                 }
 
-                // r stays empty outside a requiz and fills the last placeholder.
-                return String.Format(T.Quiz_Status_Progress, CurrentQuizWordPosition, CurrentQuizWordCount, CurrentQuiz, QuizManager.QuizCount, r);
+                // requizStatus stays empty outside a requiz and fills the last placeholder.
+                return String.Format(T.Quiz_Status_Progress, CurrentQuizWordPosition, CurrentQuizWordCount, CurrentQuiz, QuizManager.QuizCount, requizStatus);
             }
         }
 

@@ -90,9 +90,9 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.HangMan
 
             foreach (string answer in CurrentAnswers)
             {
-                string answer2 = WordUnit.removeComments(answer);
+                string answerWithoutComments = WordUnit.removeComments(answer);
 
-                _Lines.Add(new GameLine(answer2, true, this));
+                _Lines.Add(new GameLine(answerWithoutComments, true, this));
             }
 
             GameFadeHelper.FadeIn(_Lines);

@@ -229,9 +229,9 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.MultipleChoice
             CurrentVisibleQuestions = CurrentQuestions;
         }
 
-        private string[] GetRandomWord(string[] p)
+        private string[] GetRandomWord(string[] words)
         {
-            return new string[] { p[Random.Next(p.Length)] };
+            return new string[] { words[Random.Next(words.Length)] };
         }
 
         /// <summary>
@@ -279,12 +279,12 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.MultipleChoice
 
         public void HandleKeyPress(string s)
         {
-            int s1;
+            int keyNumber;
 
-            if (int.TryParse(s, out s1))
+            if (int.TryParse(s, out keyNumber))
             {
                 // Keys are one-based: "1" selects the first button. Non-numeric text is ignored.
-                HandleKeyPress(s1 - 1);
+                HandleKeyPress(keyNumber - 1);
                 return;
             }
         }
@@ -313,20 +313,20 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.MultipleChoice
                 if (_GuessCommand == null)
                 {
                     // The first read of the buttons also creates the first game.
-                    AnswerAlternative[] gc = new AnswerAlternative[AlternativesCount];
+                    AnswerAlternative[] buttons = new AnswerAlternative[AlternativesCount];
 
                     for (int i = 0; i < AlternativesCount; i++)
                     {
-                        gc[i] = new AnswerAlternative(this);
+                        buttons[i] = new AnswerAlternative(this);
                     }
 
                     if (IsInDesignModeStatic)
                     {
-                        gc[0].Lines = new string[] { "alfa", "beta" };
-                        gc[1].Lines = new string[] { "alfa", "beta" };
+                        buttons[0].Lines = new string[] { "alfa", "beta" };
+                        buttons[1].Lines = new string[] { "alfa", "beta" };
                     }
 
-                    _GuessCommand = gc;
+                    _GuessCommand = buttons;
                     CreateGame();
                 }
 

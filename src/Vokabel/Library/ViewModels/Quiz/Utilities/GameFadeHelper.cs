@@ -12,7 +12,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.Utilities
         }
 
         /// <summary>
-        /// Gives each letter a FadeRatio used to stagger its fade-in. q is taken from 0 to 6.
+        /// Gives each letter a FadeRatio used to stagger its fade-in. fadePattern is taken from 0 to 6.
         /// Values 0 to 3 make a diagonal sweep in a random direction, 4 and 5 spread outward from
         /// the centre or inward to it, and 6 sets no ratios at all.
         /// </summary>
@@ -25,9 +25,9 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.Utilities
             }
 
             Random r = new Random();
-            int q = r.Next(7);
+            int fadePattern = r.Next(7);
 
-            if (q < 4)
+            if (fadePattern < 4)
             {
                 bool left_to_right = r.Next(2) > 0;
                 bool top_down = r.Next(2)>0;
@@ -65,7 +65,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.Utilities
                     }
                 }
             }
-            else if (q < 6)
+            else if (fadePattern < 6)
             {
                 // half is at least 1, so a single letter gets no NaN ratio.
                 int half = Math.Max(maxLength / 2, 1);
@@ -80,7 +80,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.Utilities
                         // longest line.
                         double diff = (double)Math.Abs(j - (gameLine.Letters.Count/2)) / (double)half;
 
-                        if(q == 5)
+                        if(fadePattern == 5)
                         {
                             diff = 1.0 - diff;
                         }
