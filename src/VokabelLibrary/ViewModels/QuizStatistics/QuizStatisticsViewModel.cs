@@ -179,11 +179,9 @@ namespace VokabelLibrary.ViewModels.QuizStatistics
 
             // An empty history gives a sum of zero, which shows as the "none" text in the score
             // strings.
-            var e = manager.History.Data
+            return manager.History.Data
                 .Where((a) => a.EventTime >= firstDateTime && a.EventTime < lastDateTime)
                 .Sum((a) => a.Result);
-
-            return e;
         }
 
         void Update()

@@ -277,8 +277,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.CaptureTheWord
             }
 
             int RandomWord = Random.Next(wordList.Length);
-            string gpt = wordList[RandomWord];
-            return gpt;
+            return wordList[RandomWord];
         }
 
         protected string GetRandomWord(WordUnit wu)
@@ -295,8 +294,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.CaptureTheWord
         {
             // Picks a random book entry, then a random answer-language word in it.
             int RandomWord = Random.Next(VokabelDocument.Document.Words.Count);
-            string gpt = GetRandomWord(VokabelDocument.Document.Words[RandomWord].Words[QuizManager.LanguageAnswer]);
-            return gpt;
+            return GetRandomWord(VokabelDocument.Document.Words[RandomWord].Words[QuizManager.LanguageAnswer]);
         }
 
         protected string GetRandomWordFromQuiz()
@@ -304,9 +302,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.CaptureTheWord
             // QuizWords holds indices into the document's word list.
             int RandomWord = Random.Next(QuizManager.QuizWords.Count);
 
-            string gpt = GetRandomWord(VokabelDocument.Document.Words[QuizManager.QuizWords[RandomWord]].Words[QuizManager.LanguageAnswer]);
-
-            return gpt;
+            return GetRandomWord(VokabelDocument.Document.Words[QuizManager.QuizWords[RandomWord]].Words[QuizManager.LanguageAnswer]);
         }
 
         private bool HasMovingExpectedAnswer
@@ -403,8 +399,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.CaptureTheWord
             }
 
             // buttonIndex must be a valid index into MovingData.
-            Models.VokabelCore.Quiz.AnswerResult res = await base.AnswerAsync(MovingData[buttonIndex].Text, false);
-            Result.AnswerResult = res;
+            Result.AnswerResult = await base.AnswerAsync(MovingData[buttonIndex].Text, false);
 
             return Result;
         }

@@ -222,8 +222,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.HangMan
             {
                 if (!char.IsWhiteSpace(ch))
                 {
-                    bool correct = Guess(ch);
-                    if (!correct)
+                    if (!Guess(ch))
                     {
                         isWrong = true;
                     }

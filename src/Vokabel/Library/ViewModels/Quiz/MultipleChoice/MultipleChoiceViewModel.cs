@@ -250,8 +250,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.MultipleChoice
             IsFadingOut = true;
             AutoClose = false;
 
-            WordUnit w1 = new WordUnit(alternative.Lines, false);
-            string answer = w1.ToString();
+            string answer = new WordUnit(alternative.Lines, false).ToString();
 
             // Set result especially - since we don't exactly wait until we give the result.
             alternative.BackgroundMode = GameButtonBackgroundMode.Wrong;
