@@ -74,9 +74,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.BaseQuizViewModel
         {
             get
             {
-                VokabelDocument.VokabelDocumentViewModel result = (VokabelDocument.VokabelDocumentViewModel) IoC.Resolve<SharedObjects>().Objects[_BookManagerId];
-
-                return result;
+                return (VokabelDocument.VokabelDocumentViewModel) IoC.Resolve<SharedObjects>().Objects[_BookManagerId];
             }
         }
 
