@@ -60,7 +60,6 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.BaseQuizViewModel
             {
                 if (this._QuizManager == null)
                 {
-                    var s = IoC.Resolve<SharedObjects>();
                     ByteDataReader reader = new ByteDataReader(_QuizData);
                     _QuizManager = new Quiz(reader, this.VokabelDocument.Document);
                     _QuizData = null;
