@@ -559,9 +559,7 @@ namespace com.minera.Mvvm.ViewModels.DocumentBase
         /// </summary>
         private async void ExecuteCommandNew()
         {
-            bool verifyResult = await this.VerifyIfSavedAsync();
-
-            if (!verifyResult)
+            if (!await this.VerifyIfSavedAsync())
             {
                 return;
             }
@@ -608,16 +606,14 @@ namespace com.minera.Mvvm.ViewModels.DocumentBase
 
         private async void ExecuteCommandOpenFile()
         {
-            bool verifyResult = await this.VerifyIfSavedAsync();
-
-            if (!verifyResult)
+            if (!await this.VerifyIfSavedAsync())
             {
                 return;
             }
 
             // The result is not used. A cancelled dialog or a failed read leaves the current
             // document as it is.
-            bool openResult = await this.ShowOpenFileDialogAsync();
+            await this.ShowOpenFileDialogAsync();
         }
 
         protected async Task<bool> ShowOpenFileDialogAsync()
@@ -626,9 +622,7 @@ namespace com.minera.Mvvm.ViewModels.DocumentBase
 
             if (fileRef != null)
             {
-                bool result = await ReadFile(fileRef, false);
-
-                return result;
+                return await ReadFile(fileRef, false);
             }         
 
             return false;
@@ -660,9 +654,7 @@ namespace com.minera.Mvvm.ViewModels.DocumentBase
                     await getDataTask;
 
                     // Get file information.
-                    bool fileUpdateResult = await filereference.UpdateLatestChangedTimeAsync();
-
-                    if (!fileUpdateResult)
+                    if (!await filereference.UpdateLatestChangedTimeAsync())
                     {
                         throw new Exception("Failed to get latest file time");
                     }
@@ -796,8 +788,7 @@ namespace com.minera.Mvvm.ViewModels.DocumentBase
 
             if (fileRef != null)
             {
-                bool result = await this.SaveFileAsync(fileRef, askToContinueIfError);
-                return result;
+                return await this.SaveFileAsync(fileRef, askToContinueIfError);
             }
 
             return false;
@@ -822,9 +813,7 @@ namespace com.minera.Mvvm.ViewModels.DocumentBase
                     await writeFileTask;
 
                     // Get file information.
-                    bool fileUpdateResult = await filereference.UpdateLatestChangedTimeAsync();
-
-                    if (!fileUpdateResult)
+                    if (!await filereference.UpdateLatestChangedTimeAsync())
                     {
                         throw new Exception("Failed to get latest file time");
                     }
@@ -876,9 +865,7 @@ namespace com.minera.Mvvm.ViewModels.DocumentBase
                 {
                     // With askToContinue, OnSaveError may answer true to let the caller go on, for
                     // example to close, even though the save failed.
-                    bool result = await this.OnSaveError(filereference, wrtiteFileException, true);
-
-                    if (result)
+                    if (await this.OnSaveError(filereference, wrtiteFileException, true))
                     {
                         return true;
                     }
@@ -944,9 +931,7 @@ namespace com.minera.Mvvm.ViewModels.DocumentBase
         /// <returns>Returns true if OK, otherwise false.</returns>
         public async Task SaveAndOpenFile(IFileReference fileref)
         {
-            bool verifyResult = await this.VerifyIfSavedAsync();
-
-            if (!verifyResult)
+            if (!await this.VerifyIfSavedAsync())
             {
                 return;
             }
@@ -973,9 +958,7 @@ namespace com.minera.Mvvm.ViewModels.DocumentBase
                 {
                     // Continues only if the save really succeeded; a cancelled Save As dialog
                     // returns false.
-                    bool saveResult = await SaveOrAskForSaveName(false);
-
-                    return saveResult;
+                    return await SaveOrAskForSaveName(false);
                 }
                 else if (result == DialogManagerButton.No)
                 {
