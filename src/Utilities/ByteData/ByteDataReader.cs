@@ -153,8 +153,7 @@ namespace com.minera.Mvvm.Utilities.ByteData
         public Byte[] ReadByteArrayToEnd()
         {
             // Takes everything up to the slice end and leaves the position there.
-            int bytesLeft = BytesLeftToRead;
-            return ReadByteArray(bytesLeft);
+            return ReadByteArray(BytesLeftToRead);
         }
 
         /// <summary>

@@ -31,9 +31,7 @@ namespace com.minera.Mvvm.Utilities.ByteData
         {
             // Written as a 4-byte Int32, to be read back with ReadInt32. Convert.ToInt32 throws
             // OverflowException for values outside the Int32 range.
-            int intValue = Convert.ToInt32(value);
-
-            Add(intValue);
+            Add(Convert.ToInt32(value));
         }
 
         public void Add(Int32 value)
@@ -94,9 +92,7 @@ namespace com.minera.Mvvm.Utilities.ByteData
         /// </summary>
         public static byte[] GetStringBytes(String text)
         {
-            byte[] stringBytes = Encoding.UTF8.GetBytes(text);
-
-            return stringBytes;
+            return Encoding.UTF8.GetBytes(text);
         }
 
         public void Add(String value)

@@ -29,9 +29,7 @@ namespace com.minera.Mvvm.Utilities.Json
 
                 using (cancelRegistration)
                 {
-                    string downloadString = await client.GetStringAsync(dest);
-
-                    return downloadString;
+                    return await client.GetStringAsync(dest);
                 }
             }
         }
