@@ -572,15 +572,15 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.OpenExample
             Book newBook = new Book();
             try
             {                                
-                UriQueryBuilder isVersionSupportedUri = new UriQueryBuilder(await HttpServiceLocator.GetExampleDownloadUriAsync(), HttpServiceLocator.GetExampleBookAction);
-                UriQueryBuilderHelper.AddSoftwareParameters(isVersionSupportedUri);
-                isVersionSupportedUri.Parameters.Add("id", selectedFile.VokabelBookID.ToString());
+                UriQueryBuilder exampleBookUri = new UriQueryBuilder(await HttpServiceLocator.GetExampleDownloadUriAsync(), HttpServiceLocator.GetExampleBookAction);
+                UriQueryBuilderHelper.AddSoftwareParameters(exampleBookUri);
+                exampleBookUri.Parameters.Add("id", selectedFile.VokabelBookID.ToString());
 
                 bool debugMode = false;
                 // Always sent as false.
-                isVersionSupportedUri.Parameters.Add("debugMode", debugMode.ToString());
+                exampleBookUri.Parameters.Add("debugMode", debugMode.ToString());
                 
-                VokabelBookDataDto bookData = await HttpHelper.DownloadJsonObjectAsync<VokabelBookDataDto>(isVersionSupportedUri, cancelObject);
+                VokabelBookDataDto bookData = await HttpHelper.DownloadJsonObjectAsync<VokabelBookDataDto>(exampleBookUri, cancelObject);
                 
                 newBook.ReadFile(bookData.FileDataConverted);                
             }
@@ -747,14 +747,14 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.OpenExample
             }
             else
             {
-                VokabelDocumentViewModel newBoook = new VokabelDocumentViewModel(DownloadedBook);
+                VokabelDocumentViewModel vokabelDocumentVm = new VokabelDocumentViewModel(DownloadedBook);
                 // The new document starts with a SaveFile job.
-                newBoook.SetStartupJob(new VokabelDocumentViewModel.StartUpJob(VokabelDocumentViewModel.StartUpJob.JobTypeEnum.SaveFile, null));
+                vokabelDocumentVm.SetStartupJob(new VokabelDocumentViewModel.StartUpJob(VokabelDocumentViewModel.StartUpJob.JobTypeEnum.SaveFile, null));
 
                 // The document is registered in SharedObjects before the view is opened, because
                 // the view is opened by its ObjectId.
-                IoC.Resolve<SharedObjects>().Add(newBoook);
-                IoC.Resolve<IViewOpener>().OpenView(ViewTypes.EditorView, newBoook, newBoook.ObjectId);
+                IoC.Resolve<SharedObjects>().Add(vokabelDocumentVm);
+                IoC.Resolve<IViewOpener>().OpenView(ViewTypes.EditorView, vokabelDocumentVm, vokabelDocumentVm.ObjectId);
             }
         }
 
