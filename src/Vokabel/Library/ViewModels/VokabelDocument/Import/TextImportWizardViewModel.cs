@@ -262,16 +262,16 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument.Import
             }
         }
 
-        private int _NumberOfRowsToSkip;
+        private int _FirstQuestionRow;
         public int FirstQuestionRow 
         {
             get
             {
-                return _NumberOfRowsToSkip;
+                return _FirstQuestionRow;
             }
             set
             {
-                if (Set(ref _NumberOfRowsToSkip, value))
+                if (Set(ref _FirstQuestionRow, value))
                 {
                     UpdateSample();
                 }
@@ -310,32 +310,32 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument.Import
             }
         }
 
-        private int _NumberOfRowsToSkipInGroup;
+        private int _FirstQuestionRowInGroup;
         public int FirstQuestionRowInGroup
         {
             get
             {
-                return _NumberOfRowsToSkipInGroup;
+                return _FirstQuestionRowInGroup;
             }
             set
             {
-                if (Set(ref _NumberOfRowsToSkipInGroup, value))
+                if (Set(ref _FirstQuestionRowInGroup, value))
                 {
                     UpdateSample();
                 }
             }
         }
 
-        private int _LastQuestionPos;
+        private int _LastQuestionRow;
         public int LastQuestionRow
         {
             get
             {
-                return _LastQuestionPos;
+                return _LastQuestionRow;
             }
             set
             {
-                if (Set(ref _LastQuestionPos, value))
+                if (Set(ref _LastQuestionRow, value))
                 {
                     UpdateSample();
                 }
@@ -819,7 +819,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument.Import
 
                     for (; i2 < lLines.Count; i2++)
                     {
-                        int lCurrentQuestion = i2;
+                        int lQuestionPos = i2;
                         string lCurrQuestion = lLines[i2];
 
                         int lInner;
@@ -837,7 +837,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument.Import
                             // question cannot be paired, so it is marked ignored.
                             if (i2 >= lLines.Count)
                             {
-                                ImportLines[lCurrentQuestion].State = TextImportLine.TextImportLineState.Ignored;
+                                ImportLines[lQuestionPos].State = TextImportLine.TextImportLineState.Ignored;
                                 break;
                             }
 
@@ -848,7 +848,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument.Import
 
                         if (i2 >= lLines.Count)
                         {
-                            ImportLines[lCurrentQuestion].State = TextImportLine.TextImportLineState.Ignored;
+                            ImportLines[lQuestionPos].State = TextImportLine.TextImportLineState.Ignored;
                             break;
                         }
 
@@ -861,12 +861,12 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument.Import
                             // In row-based modes the sample number is a running count of pairs,
                             // not a text row. Column mode uses the line number instead.
                             lSampleWords.Add(new WordImportSample(lSampleWords.Count + 1, lCurrQuestion, lCurrAnswer));
-                            ImportLines[lCurrentQuestion].State = TextImportLine.TextImportLineState.Question;
+                            ImportLines[lQuestionPos].State = TextImportLine.TextImportLineState.Question;
                             ImportLines[i2].State = TextImportLine.TextImportLineState.Answer;
                         }
                         else
                         {
-                            ImportLines[lCurrentQuestion].State = TextImportLine.TextImportLineState.Ignored;
+                            ImportLines[lQuestionPos].State = TextImportLine.TextImportLineState.Ignored;
                             ImportLines[i2].State = TextImportLine.TextImportLineState.Ignored;
                         }
 
