@@ -97,7 +97,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Settings
 
             // The default rate is index 3, "Normal" at 1.0, and the default volume is full.
             _SelectedRateItem = _SpeedItems[3];
-            _Volume = 100;
+            _Volume = MaxVolume;
 
             if (!this.IsInDesignMode)
             {
@@ -129,9 +129,9 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Settings
 
                     // The stored value is from 0 to 1. Scaling gives 0 to 100, and a value outside
                     // that range keeps the default of 100.
-                    double life_volume = speechSetting.Volume * 100.0;
+                    double life_volume = speechSetting.Volume * MaxVolume;
 
-                    if (life_volume >= 0 && life_volume <= 100.0)
+                    if (life_volume >= MinVolume && life_volume <= MaxVolume)
                     {
                         _Volume = life_volume;
                     }

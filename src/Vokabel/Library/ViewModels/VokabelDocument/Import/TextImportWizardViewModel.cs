@@ -455,7 +455,7 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.VokabelDocument.Import
 
             Mode = TextImportMode.Alternating;
             FirstQuestionRowInGroup = 1;
-            SeparatorSelectionPosition = 0;
+            SeparatorSelectionPosition = SpecialSeparatorPosTab;
             SeparatorString = ";";
             QuestionColumn = 1;
             AnswerColumn = 2;
