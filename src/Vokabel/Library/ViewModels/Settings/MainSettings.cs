@@ -320,16 +320,16 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Settings
 
         #region Language
 
-        string _LanguageCode;
+        string _LanguageCultureCode;
         public string LanguageCultureCode
         {
             get
             {
-                return _LanguageCode;
+                return _LanguageCultureCode;
             }
             private set
             {
-                Set(ref _LanguageCode, value);
+                Set(ref _LanguageCultureCode, value);
             }         
         }
         
