@@ -3,7 +3,7 @@ using com.minera.Mvvm.Common;
 namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.Utilities
 {
     /// <summary>
-    /// One letter of the word game. It is visible unless its State is Hidden.
+    /// One letter of the word game. It is visible unless its State is NotAnswered.
     /// </summary>
     public class GameLetter : BaseViewModel
     {
