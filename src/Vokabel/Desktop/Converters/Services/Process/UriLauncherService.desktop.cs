@@ -23,8 +23,6 @@ namespace com.minera.Mvvm.Vokabel.Desktop.Converters.Services.Process
                     System.Diagnostics.Debugger.Break();
                 }
             }
-
-            return;
         }
 
         public void LaunchUri(Uri uri)
