@@ -276,8 +276,8 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.CaptureTheWord
                 return null;
             }
 
-            int RandomWord = Random.Next(wordList.Length);
-            return wordList[RandomWord];
+            int randomIndex = Random.Next(wordList.Length);
+            return wordList[randomIndex];
         }
 
         protected string GetRandomWord(WordUnit wu)
@@ -293,16 +293,16 @@ namespace com.minera.Mvvm.Vokabel.Library.ViewModels.Quiz.CaptureTheWord
         protected string GetRandomWordFromBook()
         {
             // Picks a random book entry, then a random answer-language word in it.
-            int RandomWord = Random.Next(VokabelDocument.Document.Words.Count);
-            return GetRandomWord(VokabelDocument.Document.Words[RandomWord].Words[QuizManager.LanguageAnswer]);
+            int randomIndex = Random.Next(VokabelDocument.Document.Words.Count);
+            return GetRandomWord(VokabelDocument.Document.Words[randomIndex].Words[QuizManager.LanguageAnswer]);
         }
 
         protected string GetRandomWordFromQuiz()
         {
             // QuizWords holds indices into the document's word list.
-            int RandomWord = Random.Next(QuizManager.QuizWords.Count);
+            int randomIndex = Random.Next(QuizManager.QuizWords.Count);
 
-            return GetRandomWord(VokabelDocument.Document.Words[QuizManager.QuizWords[RandomWord]].Words[QuizManager.LanguageAnswer]);
+            return GetRandomWord(VokabelDocument.Document.Words[QuizManager.QuizWords[randomIndex]].Words[QuizManager.LanguageAnswer]);
         }
 
         private bool HasMovingExpectedAnswer
