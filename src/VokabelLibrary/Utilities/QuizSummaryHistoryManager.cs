@@ -78,13 +78,7 @@ namespace VokabelLibrary.Utilities
 
             if (stringLocal != null)
             {
-                try
-                {
-                    localHistory = Newtonsoft.Json.JsonConvert.DeserializeObject<HistoryData>(stringLocal);
-                }
-                catch (JsonException)
-                {
-                }
+                localHistory = DeserializeHistory(stringLocal);
             }
 
             // Read roaming history file
@@ -98,13 +92,7 @@ namespace VokabelLibrary.Utilities
 
             if (stringRoaming != null)
             {
-                try
-                {
-                    roamingHistory = Newtonsoft.Json.JsonConvert.DeserializeObject<HistoryData>(stringRoaming);
-                }
-                catch (JsonException)
-                {
-                }
+                roamingHistory = DeserializeHistory(stringRoaming);
             }
 
             // If they are not the same, we have to merge them.
@@ -134,6 +122,21 @@ namespace VokabelLibrary.Utilities
             // History is replaced only at the end, so readers see either the old or the fully
             // merged list.
             History = localHistory;
+        }
+
+        /// <summary>
+        /// A damaged copy gives null, so it counts as empty.
+        /// </summary>
+        static HistoryData DeserializeHistory(string json)
+        {
+            try
+            {
+                return Newtonsoft.Json.JsonConvert.DeserializeObject<HistoryData>(json);
+            }
+            catch (JsonException)
+            {
+                return null;
+            }
         }
 
         /// <summary>
